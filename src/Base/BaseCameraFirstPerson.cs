@@ -1,0 +1,13 @@
+using UnityEngine;
+
+
+namespace Base 
+{
+	/// <summary>
+	/// Camera base with no behaviour of its own.
+	/// </summary>
+	public class BaseCameraFirstPerson : BaseMonoBehaviour
+	{
+	}
+
+}

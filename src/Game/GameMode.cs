@@ -1,0 +1,7 @@
+namespace Game
+{
+	/// <summary>
+	/// The difficulty levels the game offers.
+	/// </summary>
+	public enum GameMode { EASY, NORMAL, HARD };
+}

@@ -1,0 +1,8 @@
+using System;
+namespace Game {
+	[Serializable]
+	public class ResourceRing {
+		public MapResources resources = new MapResources();
+		public int size;
+	}
+}
