@@ -124,7 +124,7 @@ public class AI : Base.BaseMonoBehaviour
             // A new protector starts only while there are more dark barracks than protectors, and
             // not beyond the arrive list; protectorsSpawned also indexes darkBarracksTiles and the
             // fixed array of 8.
-            if (Game.LevelLogic.instance.darkkBarracksSpawned > protectorsSpawned && Game.LevelLogic.instance.darkkBarracksSpawned <= Game.LevelLogic.instance.arriveList.Count)
+            if (darkBarracksTiles.Count > protectorsSpawned && Game.LevelLogic.instance.darkkBarracksSpawned <= Game.LevelLogic.instance.arriveList.Count)
             {
                 if (!buildingProtector)
                 {
@@ -217,7 +217,7 @@ public class AI : Base.BaseMonoBehaviour
 
                         // Picks the empty connected tile with the smallest straight-line distance
                         // to any water spot; ties keep the first found in row order.
-                        if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == Game.TileType.NONE)
+                        if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == Game.TileType.EMPTY)
                         {
                             for (int k = 0; k < waterTiles.Count; k++)
                             {
@@ -278,7 +278,7 @@ public class AI : Base.BaseMonoBehaviour
                     {
                         tile = Game.TileLogic.instance.tiles[i][j];
 
-                        if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == Game.TileType.NONE)
+                        if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == Game.TileType.EMPTY)
                         {
                             for (int k = 0; k < nutrientTiles.Count; k++)
                             {
@@ -337,7 +337,7 @@ public class AI : Base.BaseMonoBehaviour
                     {
                         tile = Game.TileLogic.instance.tiles[i][j];
 
-                        if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == Game.TileType.NONE)
+                        if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == Game.TileType.EMPTY)
                         {
                             for (int k = 0; k < seedTiles.Count; k++)
                             {
@@ -415,7 +415,7 @@ public class AI : Base.BaseMonoBehaviour
                 {
                     tile = Game.TileLogic.instance.tiles[i][j];
 
-                    if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == Game.TileType.NONE )
+                    if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == Game.TileType.EMPTY )
                     {
                         if ((float)Mathf.Sqrt(Mathf.Pow(i - target.ActualPosition.i, 2) + Mathf.Pow(j - target.ActualPosition.j, 2)) < distance)
                         {

@@ -43,7 +43,7 @@ public class Protector
             for (int j = 0; j < TileLogic.instance.tiles[i].Length && built == false; j++)
             {
                 tile = TileLogic.instance.tiles[i][j];
-                if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == TileType.ROAD)
+                if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == TileType.EMPTY)
                 {
                     // Euclidean distance in grid cells; for example, a tile 3 columns and 4 rows
                     // away gives 5.
@@ -58,8 +58,9 @@ public class Protector
             }
         }
 
-        // Barracks positions are only expected at the four corners and the four edge midpoints.
-        // Any other tile leaves distPos null, and the distance line below throws.
+        // Barracks positions are expected at the four corners and the four edge midpoints. Any
+        // other tile (hard mode's reserved tiles) leaves distPos null and falls back to the
+        // nearest open road.
         if (db.parentTile.posX == 0 && db.parentTile.posY == 0)
         {
             id = 1;
@@ -108,7 +109,7 @@ public class Protector
             distPos = GetValidPositionOrigin(new ArrayPosition(db.parentTile.posX, db.parentTile.posY + 4));
         }
 
-        newDist = Mathf.Sqrt(Mathf.Pow(distPos.i - db.parentTile.posX, 2) + Mathf.Pow(distPos.j - db.parentTile.posY, 2));
+        newDist = distPos == null ? dist : Mathf.Sqrt(Mathf.Pow(distPos.i - db.parentTile.posX, 2) + Mathf.Pow(distPos.j - db.parentTile.posY, 2));
 
         // Takes the preset offset tile only if it is strictly nearer than the nearest open road;
         // on a tie the open road is kept.
@@ -148,7 +149,7 @@ public class Protector
 
         Tile tile = TileLogic.instance.tiles[newPosition.i][newPosition.j];
        
-        if (!(tile.gameObject.activeSelf && tile.type == TileType.ROAD && tile.inRoad))
+        if (!(tile.gameObject.activeSelf && tile.type == TileType.EMPTY && tile.inRoad))
          {
             for(int i = -amount; i < amount; i++)
             {
@@ -156,7 +157,7 @@ public class Protector
                     newPosition.i = position.i + i;
                     newPosition.j = position.j + j;
                     tile = TileLogic.instance.tiles[newPosition.i][newPosition.j];
-                    if (tile.gameObject.activeSelf && tile.type == TileType.ROAD && tile.inRoad)
+                    if (tile.gameObject.activeSelf && tile.type == TileType.EMPTY && tile.inRoad)
                     {
                         return newPosition;
                     }
@@ -212,7 +213,7 @@ public class Protector
                     for (int k = 0; k < neighbor.Length; k++)
                     {
                         Tile neigh = neighbor[k];
-                        if (neigh.gameObject.activeSelf && neigh.type == TileType.ROAD && neigh.inRoad)
+                        if (neigh.gameObject.activeSelf && neigh.type == TileType.EMPTY && neigh.inRoad)
                         {
                             newPos.i = neigh.posX;
                             newPos.j = neigh.posY;

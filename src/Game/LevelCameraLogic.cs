@@ -22,6 +22,7 @@ namespace Game {
 			zoomStart = zoomMax;
 			zoomStep = (zoomMax-zoomMin)/UILogic.instance.config.zoomStepFactor;
 			pinchStep = (zoomMax-zoomMin)/UILogic.instance.config.pinchStepFactor;
+			dragTolerance = UILogic.instance.config.dragTolerance;
 		}
 
 		protected override void Press(RaycastHit2D hit) {

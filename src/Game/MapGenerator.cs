@@ -112,6 +112,7 @@ namespace Game
             int tc_y = tilesY / 2;
 
             this.centerTile = this.GetTile (tc_x, tc_y);
+            this.centerTile.type = TileType.SAGE;
 
             ChangeTile (this.GetTile (tc_x + 2, tc_y), TileType.NUTRIENT_AVAILABLE);
             ChangeTile (this.GetTile (tc_x - 2, tc_y), TileType.NUTRIENT_AVAILABLE);

@@ -118,7 +118,7 @@ namespace Game {
         {
             try
             {
-                return LevelLogic.instance.gameMode == GameMode.ONE || !HasGameCompleted();
+                return LevelLogic.instance.gameMode == GameMode.EASY || !HasGameCompleted();
             }
             catch (System.Exception e)
             {
@@ -379,6 +379,7 @@ namespace Game {
                 // Waves
                 levelData.darkBarracksSpawned = LevelLogic.instance.darkkBarracksSpawned;
                 levelData.gameTime = LevelLogic.instance.gameTime;
+                levelData.maxSeeders = LevelLogic.instance.maxSeeders;
 
                 // Tutorial Step
                 levelData.tutorialStep = UILogic.instance.tutorialPanel.step;

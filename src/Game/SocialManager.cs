@@ -55,21 +55,21 @@ namespace Game
                 {
                     if (Application.platform == RuntimePlatform.Android)
                     {
-                        achievementsList.Add(AchievementsName.Easy_Complete, "GPGS_ACHIEVEMENT_EASY_COMPLETE_ID");
-                        achievementsList.Add(AchievementsName.Easy_Altars, "GPGS_ACHIEVEMENT_EASY_ALTARS_ID");
-                        achievementsList.Add(AchievementsName.Easy_Time, "GPGS_ACHIEVEMENT_EASY_TIME_ID");
+                        achievementsList.Add(AchievementsName.Easy_Complete, GPServices.achievement_apprentice__win);
+                        achievementsList.Add(AchievementsName.Easy_Altars, GPServices.achievement_apprentice__altars);
+                        achievementsList.Add(AchievementsName.Easy_Time, GPServices.achievement_apprentice__time);
 
-                        achievementsList.Add(AchievementsName.Normal_Complete, "GPGS_ACHIEVEMENT_NORMAL_COMPLETE_ID");
-                        achievementsList.Add(AchievementsName.Normal_Altars, "GPGS_ACHIEVEMENT_NORMAL_ALTARS_ID");
-                        achievementsList.Add(AchievementsName.Normal_Time, "GPGS_ACHIEVEMENT_NORMAL_TIME_ID");
+                        achievementsList.Add(AchievementsName.Normal_Complete, GPServices.achievement_warrior__win);
+                        achievementsList.Add(AchievementsName.Normal_Altars, GPServices.achievement_warrior__altars);
+                        achievementsList.Add(AchievementsName.Normal_Time, GPServices.achievement_warrior__time);
 
-                        achievementsList.Add(AchievementsName.Hard_Complete, "GPGS_ACHIEVEMENT_HARD_COMPLETE_ID");
-                        achievementsList.Add(AchievementsName.Hard_Altars, "GPGS_ACHIEVEMENT_HARD_ALTARS_ID");
-                        achievementsList.Add(AchievementsName.Hard_Time, "GPGS_ACHIEVEMENT_HARD_TIME_ID");
+                        achievementsList.Add(AchievementsName.Hard_Complete, GPServices.achievement_sage__win);
+                        achievementsList.Add(AchievementsName.Hard_Altars, GPServices.achievement_sage__altars);
+                        achievementsList.Add(AchievementsName.Hard_Time, GPServices.achievement_sage__time);
 
-                        leaderBoardsList.Add(LeaderBoardsName.Easy, "GPGS_LEADERBOARD_EASY_ID");
-                        leaderBoardsList.Add(LeaderBoardsName.Normal, "GPGS_LEADERBOARD_NORMAL_ID");
-                        leaderBoardsList.Add(LeaderBoardsName.Hard, "GPGS_LEADERBOARD_HARD_ID");
+                        leaderBoardsList.Add(LeaderBoardsName.Easy, GPServices.leaderboard_apprentice);
+                        leaderBoardsList.Add(LeaderBoardsName.Normal, GPServices.leaderboard_warrior);
+                        leaderBoardsList.Add(LeaderBoardsName.Hard, GPServices.leaderboard_sage);
 
                         // Play Games has to be initialised and activated before Social.localUser
                         // refers to a Play Games user.

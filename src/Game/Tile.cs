@@ -363,6 +363,9 @@ namespace Game
 			case TileType.SAGE:
 				this.health = LevelLogic.instance.config.sage_life;
 				break;
+			case TileType.ROOTS:
+				this.health = LevelLogic.instance.config.roots_life;
+				break;
 			case TileType.ALTAR:
 				this.health = LevelLogic.instance.config.altar_life;
 				break;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using SaveData;
+using static Game.SaveData;
 using Game;
 
 namespace Game {
@@ -247,6 +247,14 @@ namespace Game {
 
 					tile.UpdateProgressBar();
 
+				}
+
+				// The AI pairs its protectors with the dark barracks in spawn order; destroyed
+				// ones are left out.
+				foreach (EnemyMarker m in UILogic.instance.notificationPanel.enemyMarkers) {
+					if (m.tile.darkBarracks != null) {
+						LevelLogic.instance.ai.darkBarracksTiles.Add(m.tile.darkBarracks);
+					}
 				}
 
 				foreach (TileData t in levelData.reservedTiles) {
@@ -604,7 +612,7 @@ namespace Game {
 			}
 
 			if (from.nextTileTo.ContainsKey(to)) {
-				return from.nextTileTo[to];
+				return from.nextTileTo[to] == impossible ? impossible : from;
 			}
 
 			if (from == to) {

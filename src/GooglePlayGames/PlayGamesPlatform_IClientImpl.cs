@@ -1,15 +1,11 @@
 using System;
 using UnityEngine;
-using GooglePlayGames.OurUtils;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.Events;
 using GooglePlayGames.BasicApi.Multiplayer;
 using GooglePlayGames.BasicApi.Nearby;
 using GooglePlayGames.BasicApi.SavedGame;
 using GooglePlayGames.BasicApi.Quests;
-using GooglePlayGames.Native;
-using GooglePlayGames.Native.PInvoke;
-using GooglePlayGames.Native.Cwrapper;
 
 namespace GooglePlayGames
 {

@@ -3,7 +3,6 @@ namespace GooglePlayGames
     using System;
     using UnityEngine;
     using GooglePlayGames.BasicApi;
-    using GooglePlayGames.OurUtils;
 
     /// <summary>
     /// Gets the signed-in player's account details and tokens.

@@ -1,0 +1,79 @@
+// Stand-in for the Unity engine (UnityEngine.Application, UnityEngine.RuntimePlatform): platform facts the host may set.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		OSXEditor = 0,
+		OSXPlayer = 1,
+		WindowsPlayer = 2,
+		WindowsEditor = 7,
+		IPhonePlayer = 8,
+		Android = 11,
+		LinuxPlayer = 13,
+		LinuxEditor = 16,
+		WebGLPlayer = 17
+	}
+
+	public static class Application
+	{
+		static string dataPath;
+
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+
+		public static bool isEditor { get; set; }
+
+		public static bool isMobilePlatform
+		{
+			get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
+		}
+
+		public static bool isWebPlayer
+		{
+			get { return platform == RuntimePlatform.WebGLPlayer; }
+		}
+
+		public static bool isPlaying
+		{
+			get { return true; }
+		}
+
+		// Where PlayerPrefs.json and the game's save files live; by default ~/.sage-game.
+		public static string persistentDataPath
+		{
+			get
+			{
+				if (dataPath == null)
+				{
+					string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+					if (string.IsNullOrEmpty(home))
+					{
+						home = Path.GetTempPath();
+					}
+					dataPath = Path.Combine(home, ".sage-game");
+				}
+				return dataPath;
+			}
+			set { dataPath = value; }
+		}
+
+		public static int targetFrameRate { get; set; } = -1;
+
+		// Set by Quit(); the host stops running frames when it sees it.
+		public static bool quitRequested { get; set; }
+
+		public static void Quit()
+		{
+			quitRequested = true;
+			PlayerPrefs.Save();
+		}
+
+		internal static void ResetForHost()
+		{
+			quitRequested = false;
+			targetFrameRate = -1;
+		}
+	}
+}
