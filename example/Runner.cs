@@ -217,12 +217,7 @@ namespace Host
 		/// </summary>
 		public static void Wait(float seconds)
 		{
-			double remaining = seconds;
-			while (remaining * EngineHost.FrameRate >= 0.5 && !Application.quitRequested)
-			{
-				remaining -= 1.0 / EngineHost.FrameRate;
-				EngineHost.Frame();
-			}
+			EngineHost.Advance(seconds);
 		}
 
 		/// <summary>

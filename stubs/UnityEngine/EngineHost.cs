@@ -212,16 +212,14 @@ namespace UnityEngine
 			}
 		}
 
-		// Runs Frame() round(seconds * FrameRate) times, stopping early once Application.Quit() was called.
+		// Runs frames for `seconds` of simulated time, stopping early once Application.Quit() was called.
 		public static void Advance(float seconds)
 		{
-			int frames = (int)Math.Round(seconds * (double)FrameRate);
-			for (int i = 0; i < frames; i++)
+			// The frame rate is read at each frame: the game may change it meanwhile.
+			double remaining = seconds;
+			while (remaining * FrameRate >= 0.5 && !Application.quitRequested)
 			{
-				if (Application.quitRequested)
-				{
-					break;
-				}
+				remaining -= 1.0 / FrameRate;
 				Frame();
 			}
 		}
