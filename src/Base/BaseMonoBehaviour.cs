@@ -60,7 +60,8 @@ namespace Base
 		}
 
 		/// <summary>
-		/// Sets the alpha of this object's sprite colour, keeping its red, green and blue.
+		/// Sets the alpha of this object's sprite colour and mesh material colour, keeping their red,
+		/// green and blue.
 		/// </summary>
 		public void ChangeColorAlpha(float alpha)
 		{
@@ -72,6 +73,10 @@ namespace Base
 				c.a = alpha;
 				sprite.color = c;
 			}
+
+			MeshRenderer mesh = GetComponent<MeshRenderer>();
+			if(mesh != null)
+				mesh.material.color = new Color(mesh.material.color.r, mesh.material.color.g, mesh.material.color.b, alpha);
 		}
 
 		/// <summary>

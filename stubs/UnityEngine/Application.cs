@@ -30,9 +30,10 @@ namespace UnityEngine
 			get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
 		}
 
+		// The legacy browser plug-in player, which none of the platforms here is (WebGLPlayer is not it).
 		public static bool isWebPlayer
 		{
-			get { return platform == RuntimePlatform.WebGLPlayer; }
+			get { return false; }
 		}
 
 		public static bool isPlaying
