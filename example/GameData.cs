@@ -29,15 +29,11 @@ namespace Host
 		}
 
 		/// <summary>
-		/// A ScriptableObject of type T, named after the file, with the file's fields. A file that is not valid JSON
-		/// throws (JsonException), rather than loading part of it.
+		/// A ScriptableObject of type T, named after the file, with the file's fields.
 		/// </summary>
 		public static T Load<T>(string fileName) where T : ScriptableObject
 		{
 			string json = ReadFile(fileName);
-			using (JsonDocument.Parse(json))
-			{
-			}
 			T asset = ScriptableObject.CreateInstance<T>();
 			JsonUtility.FromJsonOverwrite(json, asset);
 			asset.name = Path.GetFileNameWithoutExtension(fileName);

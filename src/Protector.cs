@@ -199,21 +199,20 @@ public class Protector
                     ArrayPosition current = positions[j];
                     //Verificar alrededor hasta k=i sí alguno es valido y re-agregarlo a la lista
                     Tile[] neighbor = new Tile[8];
-                    // Reaching i steps past a position near the grid edge is out of range for the
-                    // jagged array and throws.
-                    neighbor[0] = TileLogic.instance.tiles[current.i - i][current.j];
-                    neighbor[1] = TileLogic.instance.tiles[current.i][current.j + i];
-                    neighbor[2] = TileLogic.instance.tiles[current.i + i][current.j];
-                    neighbor[3] = TileLogic.instance.tiles[current.i][current.j - i];
+                    // Near the grid edge GetTile gives null for cells off the map, which are skipped.
+                    neighbor[0] = TileLogic.instance.GetTile(current.i - i, current.j);
+                    neighbor[1] = TileLogic.instance.GetTile(current.i, current.j + i);
+                    neighbor[2] = TileLogic.instance.GetTile(current.i + i, current.j);
+                    neighbor[3] = TileLogic.instance.GetTile(current.i, current.j - i);
 
-                    neighbor[4] = TileLogic.instance.tiles[current.i - i][current.j + i];
-                    neighbor[5] = TileLogic.instance.tiles[current.i + i][current.j + i];
-                    neighbor[6] = TileLogic.instance.tiles[current.i + i][current.j - i];
-                    neighbor[7] = TileLogic.instance.tiles[current.i - i][current.j - i];
+                    neighbor[4] = TileLogic.instance.GetTile(current.i - i, current.j + i);
+                    neighbor[5] = TileLogic.instance.GetTile(current.i + i, current.j + i);
+                    neighbor[6] = TileLogic.instance.GetTile(current.i + i, current.j - i);
+                    neighbor[7] = TileLogic.instance.GetTile(current.i - i, current.j - i);
                     for (int k = 0; k < neighbor.Length; k++)
                     {
                         Tile neigh = neighbor[k];
-                        if (neigh.gameObject.activeSelf && neigh.type == TileType.EMPTY && neigh.inRoad)
+                        if (neigh != null && neigh.gameObject.activeSelf && neigh.type == TileType.EMPTY && neigh.inRoad)
                         {
                             newPos.i = neigh.posX;
                             newPos.j = neigh.posY;

@@ -234,7 +234,7 @@ namespace Game.Tests
 				Build(s, 11, 11, "PROTECTOR");
 				Build(s, 11, 9, "PROTECTOR");
 				float range = level.config.protector_range * UILogic.instance.config.tileSizeX;
-				bool shot = false, latched = false, reused = false, alerted = false;
+				bool shot = false, latched = false, reused = false;
 				HashSet<DarkSoldier> pooled = new HashSet<DarkSoldier>();
 				List<DarkSoldier> seen = new List<DarkSoldier>();
 				WaitFor(s, () =>
@@ -256,9 +256,15 @@ namespace Game.Tests
 					{
 						latched |= h.target != null && h.target.blockedBy == h;
 					}
-					alerted |= UnityEngine.Object.FindObjectsOfType<AlertMarker>().Any(a => a.image.enabled && !Utility.InCamera(a.tile.transform.position));
-					return shot && latched && reused && alerted;
+					return shot && latched && reused;
 				}, 150, 0.25f);
+
+				// Damage to a friendly tile off screen raises an alert marker.
+				s.Run("hold Z 3", "hold A 4", "hold S 4");
+				Tile hit = Tiles().First(t => t.tag == "Friendly" && t.type != TileType.PROTECTOR && !Utility.InCamera(t.transform.position));
+				hit.TakeDamage(1, null);
+				s.Run("wait 0.5");
+				Assert.Contains(UnityEngine.Object.FindObjectsOfType<AlertMarker>(), a => a.tile == hit && a.image.enabled);
 
 				// Barracks (unlocked by two seeders) send soldiers along the roads to fight.
 				s.Run("wait 10", "click ContinueButton");

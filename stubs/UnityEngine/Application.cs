@@ -6,14 +6,10 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
 		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
 		LinuxPlayer = 13,
-		LinuxEditor = 16,
 		WebGLPlayer = 17
 	}
 
@@ -34,11 +30,6 @@ namespace UnityEngine
 		public static bool isWebPlayer
 		{
 			get { return false; }
-		}
-
-		public static bool isPlaying
-		{
-			get { return true; }
 		}
 
 		// Where PlayerPrefs.json and the game's save files live; by default ~/.sage-game.

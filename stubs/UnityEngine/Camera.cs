@@ -23,11 +23,7 @@ namespace UnityEngine
 		[SerializeField]
 		Color backgroundColorValue = new Color(0.19f, 0.3f, 0.47f, 0f);
 
-		public float nearClipPlane = 0.3f;
 		public float farClipPlane = 1000f;
-		public float depth;
-		public float fieldOfView = 60f;
-		public int cullingMask = -1;
 
 		public Camera()
 		{
@@ -51,31 +47,6 @@ namespace UnityEngine
 				}
 				return null;
 			}
-		}
-
-		/// <summary>
-		/// Enabled cameras on active GameObjects, in creation order.
-		/// </summary>
-		public static Camera[] allCameras
-		{
-			get
-			{
-				Prune();
-				List<Camera> list = new List<Camera>();
-				foreach (Camera c in registry)
-				{
-					if (c.isActiveAndEnabled)
-					{
-						list.Add(c);
-					}
-				}
-				return list.ToArray();
-			}
-		}
-
-		public static int allCamerasCount
-		{
-			get { return allCameras.Length; }
 		}
 
 		static void Prune()
@@ -122,11 +93,6 @@ namespace UnityEngine
 			get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; }
 		}
 
-		public Rect pixelRect
-		{
-			get { return new Rect(0f, 0f, pixelWidth, pixelHeight); }
-		}
-
 		// World units per screen pixel.
 		float UnitsPerPixel
 		{
@@ -169,32 +135,6 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Viewport: (0, 0) bottom left, (1, 1) top right of the screen; z as in WorldToScreenPoint.
-		/// </summary>
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 s = WorldToScreenPoint(position);
-			return ScreenToViewportPoint(s);
-		}
-
-		public Vector3 ViewportToWorldPoint(Vector3 position)
-		{
-			return ScreenToWorldPoint(ViewportToScreenPoint(position));
-		}
-
-		public Vector3 ScreenToViewportPoint(Vector3 position)
-		{
-			float w = pixelWidth == 0 ? 1f : pixelWidth;
-			float h = pixelHeight == 0 ? 1f : pixelHeight;
-			return new Vector3(position.x / w, position.y / h, position.z);
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z);
-		}
-
-		/// <summary>
 		/// Ray from the world point under the screen position on the camera's plane (z = camera z), pointing along +z.
 		/// Reduced to 2D (as Physics2D.Raycast takes it) the direction is zero: a point test.
 		/// </summary>
@@ -202,11 +142,6 @@ namespace UnityEngine
 		{
 			Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, 0f));
 			return new Ray(origin, new Vector3(0f, 0f, 1f));
-		}
-
-		public Ray ViewportPointToRay(Vector3 position)
-		{
-			return ScreenPointToRay(ViewportToScreenPoint(position));
 		}
 	}
 }

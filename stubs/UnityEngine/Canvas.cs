@@ -3,22 +3,5 @@ namespace UnityEngine
 {
 	public class Canvas : Behaviour
 	{
-		[SerializeField]
-		int sortingOrderValue;
-
-		[SerializeField]
-		float scaleFactorValue = 1f;
-
-		public int sortingOrder
-		{
-			get { return sortingOrderValue; }
-			set { sortingOrderValue = value; }
-		}
-
-		public float scaleFactor
-		{
-			get { return scaleFactorValue; }
-			set { scaleFactorValue = value; }
-		}
 	}
 }

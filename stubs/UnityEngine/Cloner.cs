@@ -9,25 +9,13 @@ namespace UnityEngine
 {
 	internal static class Cloner
 	{
-		internal struct Placement
-		{
-			public readonly Vector3 position;
-			public readonly Quaternion rotation;
-
-			public Placement(Vector3 position, Quaternion rotation)
-			{
-				this.position = position;
-				this.rotation = rotation;
-			}
-		}
-
 		const int MaxDepth = 10;
 		const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
 		static readonly Dictionary<Type, FieldInfo[]> plans = new Dictionary<Type, FieldInfo[]>();
 		static readonly Dictionary<Type, bool> serializableTypes = new Dictionary<Type, bool>();
 
-		public static Object Instantiate(Object original, Transform parent, bool worldSpace, Placement? placement)
+		public static Object Instantiate(Object original)
 		{
 			if (ReferenceEquals(original, null) || original.isDestroyed)
 			{
@@ -40,7 +28,7 @@ namespace UnityEngine
 			}
 			if (!ReferenceEquals(source, null))
 			{
-				return CloneGameObject(original, source, parent, worldSpace, placement);
+				return CloneGameObject(original, source);
 			}
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			Object copy = (Object)NewInstance(original.GetType());
@@ -54,7 +42,7 @@ namespace UnityEngine
 			return copy;
 		}
 
-		static Object CloneGameObject(Object original, GameObject source, Transform parent, bool worldSpace, Placement? placement)
+		static Object CloneGameObject(Object original, GameObject source)
 		{
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<Component> pairs = new List<Component>();
@@ -64,23 +52,8 @@ namespace UnityEngine
 			{
 				CopyFields(src, map[src], map, 0);
 			}
-			Transform rt = root.transform;
-			Transform st = source.transform;
-			if (!ReferenceEquals(parent, null))
-			{
-				rt.AttachQuiet(parent);
-			}
-			if (placement.HasValue)
-			{
-				rt.position = placement.Value.position;
-				rt.rotation = placement.Value.rotation;
-			}
-			else if (ReferenceEquals(parent, null) || worldSpace)
-			{
-				rt.position = st.position;
-			}
-			bool parentActive = ReferenceEquals(parent, null) || parent.owner.activeCached;
-			EngineHost.UpdateActiveState(root, parentActive);
+			root.transform.position = source.transform.position;
+			EngineHost.UpdateActiveState(root, true);
 			return (Object)map[original];
 		}
 
@@ -94,7 +67,6 @@ namespace UnityEngine
 			Transform t = go.transform;
 			t.localPositionValue = st.localPositionValue;
 			t.localScaleValue = st.localScaleValue;
-			t.localRotationValue = st.localRotationValue;
 			if (st is RectTransform srt)
 			{
 				((RectTransform)t).sizeDeltaValue = srt.sizeDeltaValue;

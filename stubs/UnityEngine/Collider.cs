@@ -17,9 +17,6 @@ namespace UnityEngine
 		[SerializeField]
 		bool enabledValue = true;
 
-		[SerializeField]
-		bool isTriggerValue;
-
 		public Collider()
 		{
 			registry.Add(this);
@@ -35,12 +32,6 @@ namespace UnityEngine
 		{
 			get { return enabledValue; }
 			set { enabledValue = value; }
-		}
-
-		public bool isTrigger
-		{
-			get { return isTriggerValue; }
-			set { isTriggerValue = value; }
 		}
 
 		// Enabled, attached and on an active GameObject.
@@ -69,11 +60,6 @@ namespace UnityEngine
 			return new Bounds(position, Vector3.zero);
 		}
 
-		public Vector3 ClosestPoint(Vector3 position)
-		{
-			return bounds.ClosestPoint(position);
-		}
-
 		internal static Vector3 Abs(Vector3 v)
 		{
 			return new Vector3(Math.Abs(v.x), Math.Abs(v.y), Math.Abs(v.z));
@@ -81,43 +67,25 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// A box of the given size (default 1 x 1 x 1) around center (local units).
+	/// A box of the given size (default 1 x 1 x 1) around the object.
 	/// </summary>
 	public class BoxCollider : Collider
 	{
 		[SerializeField]
-		Vector3 centerValue;
-
-		[SerializeField]
 		Vector3 sizeValue = new Vector3(1f, 1f, 1f);
-
-		public Vector3 center
-		{
-			get { return centerValue; }
-			set { centerValue = value; }
-		}
-
-		public Vector3 size
-		{
-			get { return sizeValue; }
-			set { sizeValue = value; }
-		}
 
 		internal override Bounds WorldBounds(Vector3 position, Vector3 lossyScale)
 		{
-			return new Bounds(position + Vector3.Scale(centerValue, lossyScale), Vector3.Scale(Abs(sizeValue), Abs(lossyScale)));
+			return new Bounds(position, Vector3.Scale(Abs(sizeValue), Abs(lossyScale)));
 		}
 	}
 
 	/// <summary>
-	/// A capsule around center (local units): `height` along the axis given by `direction` (0 x, 1 y, 2 z; default y),
+	/// A capsule around the object: `height` along the axis given by `direction` (0 x, 1 y, 2 z; default y),
 	/// `radius` across it (defaults 2 and 0.5). Its bounds are the box around it.
 	/// </summary>
 	public class CapsuleCollider : Collider
 	{
-		[SerializeField]
-		Vector3 centerValue;
-
 		[SerializeField]
 		float radiusValue = 0.5f;
 
@@ -126,30 +94,6 @@ namespace UnityEngine
 
 		[SerializeField]
 		int directionValue = 1;
-
-		public Vector3 center
-		{
-			get { return centerValue; }
-			set { centerValue = value; }
-		}
-
-		public float radius
-		{
-			get { return radiusValue; }
-			set { radiusValue = value; }
-		}
-
-		public float height
-		{
-			get { return heightValue; }
-			set { heightValue = value; }
-		}
-
-		public int direction
-		{
-			get { return directionValue; }
-			set { directionValue = value; }
-		}
 
 		internal override Bounds WorldBounds(Vector3 position, Vector3 lossyScale)
 		{
@@ -168,7 +112,7 @@ namespace UnityEngine
 			float along = Math.Max(Math.Abs(heightValue) * scale[axis], 2f * r);
 			Vector3 size = new Vector3(2f * r, 2f * r, 2f * r);
 			size[axis] = along;
-			return new Bounds(position + Vector3.Scale(centerValue, lossyScale), size);
+			return new Bounds(position, size);
 		}
 	}
 
@@ -180,67 +124,10 @@ namespace UnityEngine
 		[SerializeField]
 		bool isKinematicValue;
 
-		[SerializeField]
-		bool useGravityValue = true;
-
-		[SerializeField]
-		float massValue = 1f;
-
-		[SerializeField]
-		float dragValue;
-
-		Vector3 velocityValue;
-		Vector3 angularVelocityValue;
-
 		public bool isKinematic
 		{
 			get { return isKinematicValue; }
 			set { isKinematicValue = value; }
-		}
-
-		public bool useGravity
-		{
-			get { return useGravityValue; }
-			set { useGravityValue = value; }
-		}
-
-		public float mass
-		{
-			get { return massValue; }
-			set { massValue = value; }
-		}
-
-		public float drag
-		{
-			get { return dragValue; }
-			set { dragValue = value; }
-		}
-
-		public Vector3 velocity
-		{
-			get { return velocityValue; }
-			set { velocityValue = value; }
-		}
-
-		public Vector3 angularVelocity
-		{
-			get { return angularVelocityValue; }
-			set { angularVelocityValue = value; }
-		}
-
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public void MovePosition(Vector3 position)
-		{
-			transform.position = position;
-		}
-
-		public void AddForce(Vector3 force)
-		{
 		}
 	}
 
@@ -249,22 +136,10 @@ namespace UnityEngine
 	/// </summary>
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 1 << 2;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public const int AllLayers = ~0;
 
 		// Boxes must overlap by more than this on every axis: touching faces do not count.
 		const float OverlapTolerance = 1e-5f;
-
-		public static bool CheckBox(Vector3 center, Vector3 halfExtents)
-		{
-			return CheckBox(center, halfExtents, Quaternion.identity, DefaultRaycastLayers);
-		}
-
-		public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation)
-		{
-			return CheckBox(center, halfExtents, orientation, DefaultRaycastLayers);
-		}
 
 		/// <summary>
 		/// True when the box overlaps the bounds of an enabled collider on an active GameObject in a layer of the mask.
@@ -272,11 +147,6 @@ namespace UnityEngine
 		public static bool CheckBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask)
 		{
 			return OverlapBox(center, halfExtents, orientation, layerMask).Length > 0;
-		}
-
-		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents)
-		{
-			return OverlapBox(center, halfExtents, Quaternion.identity, AllLayers);
 		}
 
 		public static Collider[] OverlapBox(Vector3 center, Vector3 halfExtents, Quaternion orientation, int layerMask = AllLayers)

@@ -6,19 +6,13 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	/// <summary>
-	/// A 2D shape placed at transform.position and scaled by transform.lossyScale (rotation is ignored), shifted by
-	/// offset (in local units). Physics2D queries see it while it is enabled on an active GameObject.
+	/// A 2D shape placed at transform.position and scaled by transform.lossyScale (rotation is ignored). Physics2D
+	/// queries see it while it is enabled on an active GameObject.
 	/// </summary>
 	public class Collider2D : Behaviour
 	{
 		// Every 2D collider ever made, in creation order; destroyed ones are dropped on query.
 		static readonly List<Collider2D> registry = new List<Collider2D>();
-
-		[SerializeField]
-		Vector2 offsetValue;
-
-		[SerializeField]
-		bool isTriggerValue;
 
 		public Collider2D()
 		{
@@ -31,66 +25,15 @@ namespace UnityEngine
 			return registry;
 		}
 
-		public Vector2 offset
-		{
-			get { return offsetValue; }
-			set { offsetValue = value; }
-		}
-
-		public bool isTrigger
-		{
-			get { return isTriggerValue; }
-			set { isTriggerValue = value; }
-		}
-
-		/// <summary>
-		/// World-space box around the shape (z: the transform's z, zero depth).
-		/// </summary>
-		public Bounds bounds
-		{
-			get
-			{
-				if (ReferenceEquals(gameObject, null))
-				{
-					return new Bounds();
-				}
-				List<Vector2> pts = new List<Vector2>();
-				WorldShape(pts);
-				float z = transform.position.z;
-				if (pts.Count == 0)
-				{
-					return new Bounds(transform.position, Vector3.zero);
-				}
-				Vector2 lo = pts[0];
-				Vector2 hi = pts[0];
-				foreach (Vector2 p in pts)
-				{
-					lo = Vector2.Min(lo, p);
-					hi = Vector2.Max(hi, p);
-				}
-				Bounds b = new Bounds();
-				b.SetMinMax(new Vector3(lo.x, lo.y, z), new Vector3(hi.x, hi.y, z));
-				return b;
-			}
-		}
-
-		/// <summary>
-		/// True when this collider is enabled on an active GameObject and its shape contains the point (edges included).
-		/// </summary>
-		public bool OverlapPoint(Vector2 point)
-		{
-			return isActiveAndEnabled && ContainsPoint(point);
-		}
-
 		// Shape corners in world space, in order around the outline; none for a shapeless collider.
 		internal virtual void WorldShape(List<Vector2> points)
 		{
 		}
 
-		// World point of a local shape point: offset added, then scaled by lossyScale and moved to position.
+		// World point of a local shape point: scaled by lossyScale and moved to position.
 		internal Vector2 ToWorld(Vector2 local, Vector3 position, Vector3 lossyScale)
 		{
-			return new Vector2(position.x + (local.x + offsetValue.x) * lossyScale.x, position.y + (local.y + offsetValue.y) * lossyScale.y);
+			return new Vector2(position.x + local.x * lossyScale.x, position.y + local.y * lossyScale.y);
 		}
 
 		// Reused outline buffer for queries (the engine runs on one thread).
@@ -104,16 +47,16 @@ namespace UnityEngine
 		}
 
 		// Smallest distance t >= 0 along the (unit) direction at which the ray meets the shape; false when it misses.
-		internal bool RayEntry(Vector2 origin, Vector2 direction, out float t, out Vector2 normal)
+		internal bool RayEntry(Vector2 origin, Vector2 direction, out float t)
 		{
 			scratch.Clear();
 			WorldShape(scratch);
-			return Geometry2D.RayEntry(scratch, origin, direction, out t, out normal);
+			return Geometry2D.RayEntry(scratch, origin, direction, out t);
 		}
 	}
 
 	/// <summary>
-	/// A box of the given size (default 1 x 1) centred on offset.
+	/// A box of the given size (default 1 x 1) centred on the object.
 	/// </summary>
 	public class BoxCollider2D : Collider2D
 	{
@@ -160,27 +103,6 @@ namespace UnityEngine
 		{
 			get { return pointsValue == null ? new Vector2[0] : (Vector2[])pointsValue.Clone(); }
 			set { pointsValue = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-		}
-
-		public int pathCount
-		{
-			get { return 1; }
-			set { }
-		}
-
-		public Vector2[] GetPath(int index)
-		{
-			return points;
-		}
-
-		public void SetPath(int index, Vector2[] path)
-		{
-			points = path;
-		}
-
-		public int GetTotalPointCount()
-		{
-			return pointsValue == null ? 0 : pointsValue.Length;
 		}
 
 		internal override void WorldShape(List<Vector2> points)
@@ -250,17 +172,15 @@ namespace UnityEngine
 			return a.x * b.y - a.y * b.x;
 		}
 
-		internal static bool RayEntry(List<Vector2> poly, Vector2 origin, Vector2 dir, out float t, out Vector2 normal)
+		internal static bool RayEntry(List<Vector2> poly, Vector2 origin, Vector2 dir, out float t)
 		{
 			t = 0f;
-			normal = Vector2.zero;
 			if (poly.Count == 0)
 			{
 				return false;
 			}
 			if (PolygonContains(poly, origin))
 			{
-				normal = -dir;
 				return true;
 			}
 			bool found = false;
@@ -281,8 +201,6 @@ namespace UnityEngine
 				if (along >= 0f && s >= 0f && s <= 1f && along < best)
 				{
 					best = along;
-					Vector2 perp = new Vector2(e.y, -e.x).normalized;
-					normal = Vector2.Dot(perp, dir) > 0f ? -perp : perp;
 					found = true;
 				}
 			}

@@ -39,11 +39,6 @@ namespace UnityEngine
 			get { return new Color(1f, 1f, 1f, 1f); }
 		}
 
-		public static Color black
-		{
-			get { return new Color(0f, 0f, 0f, 1f); }
-		}
-
 		public static Color red
 		{
 			get { return new Color(1f, 0f, 0f, 1f); }
@@ -52,89 +47,6 @@ namespace UnityEngine
 		public static Color green
 		{
 			get { return new Color(0f, 1f, 0f, 1f); }
-		}
-
-		public static Color blue
-		{
-			get { return new Color(0f, 0f, 1f, 1f); }
-		}
-
-		public static Color yellow
-		{
-			get { return new Color(1f, 0.92156863f, 0.015686275f, 1f); }
-		}
-
-		public static Color cyan
-		{
-			get { return new Color(0f, 1f, 1f, 1f); }
-		}
-
-		public static Color magenta
-		{
-			get { return new Color(1f, 0f, 1f, 1f); }
-		}
-
-		public static Color gray
-		{
-			get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-		}
-
-		public static Color grey
-		{
-			get { return gray; }
-		}
-
-		public static Color clear
-		{
-			get { return new Color(0f, 0f, 0f, 0f); }
-		}
-
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0:
-						return r;
-					case 1:
-						return g;
-					case 2:
-						return b;
-					case 3:
-						return a;
-					default:
-						throw new IndexOutOfRangeException("Color index must be 0 to 3.");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0:
-						r = value;
-						break;
-					case 1:
-						g = value;
-						break;
-					case 2:
-						b = value;
-						break;
-					case 3:
-						a = value;
-						break;
-					default:
-						throw new IndexOutOfRangeException("Color index must be 0 to 3.");
-				}
-			}
-		}
-
-		/// <summary>
-		/// Average of r, g and b weighted for perceived brightness.
-		/// </summary>
-		public float grayscale
-		{
-			get { return 0.299f * r + 0.587f * g + 0.114f * b; }
 		}
 
 		/// <summary>
@@ -152,36 +64,6 @@ namespace UnityEngine
 				from.g + (to.g - from.g) * t,
 				from.b + (to.b - from.b) * t,
 				from.a + (to.a - from.a) * t);
-		}
-
-		public static Color operator +(Color x, Color y)
-		{
-			return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-		}
-
-		public static Color operator -(Color x, Color y)
-		{
-			return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-		}
-
-		public static Color operator *(Color x, Color y)
-		{
-			return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-		}
-
-		public static Color operator *(Color x, float f)
-		{
-			return new Color(x.r * f, x.g * f, x.b * f, x.a * f);
-		}
-
-		public static Color operator *(float f, Color x)
-		{
-			return new Color(x.r * f, x.g * f, x.b * f, x.a * f);
-		}
-
-		public static Color operator /(Color x, float f)
-		{
-			return new Color(x.r / f, x.g / f, x.b / f, x.a / f);
 		}
 
 		/// <summary>

@@ -5,11 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 
@@ -19,7 +15,7 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitForSecondsRealtime : YieldInstruction
+	public sealed class WaitForSecondsRealtime
 	{
 		internal readonly float seconds;
 
@@ -29,72 +25,11 @@ namespace UnityEngine
 		}
 	}
 
-	// Resumes on the next frame here (no separate end-of-frame pass).
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
-	// Resumes on the next frame here (FixedUpdate runs once per frame).
-	public sealed class WaitForFixedUpdate : YieldInstruction
-	{
-	}
-
-	// A yield value that keeps the coroutine waiting, checked once per frame, while keepWaiting is true.
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-
-		public object Current
-		{
-			get { return null; }
-		}
-
-		public bool MoveNext()
-		{
-			return keepWaiting;
-		}
-
-		public virtual void Reset()
-		{
-		}
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitUntil(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return !predicate(); }
-		}
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return predicate(); }
-		}
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		const double Epsilon = 1e-6;
 
 		internal readonly MonoBehaviour ownerBehaviour;
-		internal readonly IEnumerator rootRoutine;
 		internal readonly string methodName;
 		readonly List<IEnumerator> stack = new List<IEnumerator>();
 		internal bool done;
@@ -107,7 +42,6 @@ namespace UnityEngine
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
 			ownerBehaviour = owner;
-			rootRoutine = routine;
 			this.methodName = methodName;
 			stack.Add(routine);
 		}

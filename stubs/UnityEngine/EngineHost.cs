@@ -8,7 +8,6 @@ namespace UnityEngine
 	{
 		// All GameObjects in creation order; destroyed ones are dropped lazily.
 		static readonly List<GameObject> registry = new List<GameObject>();
-		static long nextSerial;
 		static bool registryDirty;
 
 		static readonly List<MonoBehaviour> fixedUpdaters = new List<MonoBehaviour>();
@@ -21,11 +20,9 @@ namespace UnityEngine
 		static bool coroutinesDirty;
 
 		static readonly List<Object> destroyQueue = new List<Object>();
-		static readonly List<KeyValuePair<Object, double>> delayedDestroys = new List<KeyValuePair<Object, double>>();
 		static readonly Queue<Action> actions = new Queue<Action>();
 
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-		static readonly List<string> sceneOrder = new List<string>();
 		static string pendingScene;
 		static string currentScene = "";
 		// > 0 while a scene builder runs: Awake/OnEnable wait for it to return.
@@ -35,10 +32,6 @@ namespace UnityEngine
 
 		public static void RegisterScene(string name, Action build)
 		{
-			if (!scenes.ContainsKey(name))
-			{
-				sceneOrder.Add(name);
-			}
 			scenes[name] = build;
 		}
 
@@ -63,7 +56,6 @@ namespace UnityEngine
 			}
 			CompactAll();
 			currentScene = name;
-			Time.timeSinceLevelLoadExact = 0;
 			buildDepth++;
 			try
 			{
@@ -99,21 +91,6 @@ namespace UnityEngine
 		public static string CurrentScene
 		{
 			get { return currentScene; }
-		}
-
-		internal static int SceneIndex(string name)
-		{
-			return sceneOrder.IndexOf(name);
-		}
-
-		internal static string SceneName(int index)
-		{
-			return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null;
-		}
-
-		internal static int SceneCount
-		{
-			get { return sceneOrder.Count; }
 		}
 
 		internal static void RequestScene(string name)
@@ -251,7 +228,6 @@ namespace UnityEngine
 			}
 			coroutines.Clear();
 			destroyQueue.Clear();
-			delayedDestroys.Clear();
 			actions.Clear();
 			pendingScene = null;
 			currentScene = "";
@@ -280,7 +256,6 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go)
 		{
-			go.serial = nextSerial++;
 			registry.Add(go);
 		}
 
@@ -294,23 +269,6 @@ namespace UnityEngine
 					yield return go;
 				}
 			}
-		}
-
-		internal static int RootIndex(GameObject go)
-		{
-			int index = 0;
-			foreach (GameObject g in registry)
-			{
-				if (ReferenceEquals(g, go))
-				{
-					return index;
-				}
-				if (!g.isDestroyed && ReferenceEquals(g.transform.parentTransform, null))
-				{
-					index++;
-				}
-			}
-			return -1;
 		}
 
 		internal static void RegisterBehaviour(MonoBehaviour mb)
@@ -477,7 +435,7 @@ namespace UnityEngine
 
 		// ---- destruction ----
 
-		internal static void ScheduleDestroy(Object obj, float delay)
+		internal static void ScheduleDestroy(Object obj)
 		{
 			if (ReferenceEquals(obj, null) || obj.isDestroyed)
 			{
@@ -486,11 +444,6 @@ namespace UnityEngine
 			if (obj is Transform)
 			{
 				Debug.LogError("Destroying the Transform component is not allowed: destroy the GameObject instead");
-				return;
-			}
-			if (delay > 0f)
-			{
-				delayedDestroys.Add(new KeyValuePair<Object, double>(obj, Time.timeExact + delay));
 				return;
 			}
 			if (!obj.destroyPending)
@@ -502,14 +455,6 @@ namespace UnityEngine
 
 		static void ProcessDestroys()
 		{
-			for (int i = delayedDestroys.Count - 1; i >= 0; i--)
-			{
-				if (delayedDestroys[i].Value <= Time.timeExact + 1e-6)
-				{
-					ScheduleDestroy(delayedDestroys[i].Key, 0f);
-					delayedDestroys.RemoveAt(i);
-				}
-			}
 			while (destroyQueue.Count > 0)
 			{
 				Object[] batch = destroyQueue.ToArray();

@@ -11,8 +11,6 @@ namespace UnityEngine
 		// Cached activeInHierarchy: kept up to date by SetActive / SetParent / creation.
 		internal bool activeCached;
 		internal bool dontDestroyOnLoad;
-		// Creation order, for the registry and RootObjects.
-		internal long serial;
 		Transform ownTransform;
 
 		string tagValue = "Untagged";
@@ -24,10 +22,6 @@ namespace UnityEngine
 		}
 
 		public int layer { get; set; }
-
-		public GameObject() : this("New Game Object")
-		{
-		}
 
 		public GameObject(string name) : this(name, false, null)
 		{
@@ -57,11 +51,6 @@ namespace UnityEngine
 			EngineHost.Register(this);
 		}
 
-		public GameObject gameObject
-		{
-			get { return this; }
-		}
-
 		public Transform transform
 		{
 			get { return ownTransform; }
@@ -76,8 +65,6 @@ namespace UnityEngine
 		{
 			get { return activeCached; }
 		}
-
-		public bool isStatic { get; set; }
 
 		public void SetActive(bool value)
 		{
@@ -128,27 +115,6 @@ namespace UnityEngine
 				Debug.LogError("AddComponent: a GameObject has exactly one Transform");
 				return null;
 			}
-			if (type.IsDefined(typeof(DisallowMultipleComponent), true))
-			{
-				foreach (Component c in components)
-				{
-					if (c.GetType() == type)
-					{
-						Debug.LogWarning("AddComponent: " + type.Name + " is already on " + name + " and allows one per object");
-						return null;
-					}
-				}
-			}
-			foreach (RequireComponent rc in (RequireComponent[])type.GetCustomAttributes(typeof(RequireComponent), true))
-			{
-				foreach (Type req in rc.Types)
-				{
-					if (req != null && GetComponent(req) == null)
-					{
-						AddComponent(req);
-					}
-				}
-			}
 			Component comp = (Component)Activator.CreateInstance(type, true);
 			AttachComponent(comp);
 			if (activeCached)
@@ -166,7 +132,6 @@ namespace UnityEngine
 			t.owner = this;
 			t.localPositionValue = old.localPositionValue;
 			t.localScaleValue = old.localScaleValue;
-			t.localRotationValue = old.localRotationValue;
 			t.parentTransform = old.parentTransform;
 			if (!ReferenceEquals(old.parentTransform, null))
 			{
@@ -219,24 +184,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-			{
-				if (c.GetType().Name == type && !c.isDestroyed)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
-		public bool TryGetComponent<T>(out T component)
-		{
-			component = GetComponent<T>();
-			return component != null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<T> list = new List<T>();
@@ -283,11 +230,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>()
-		{
-			return GetComponentsInChildren<T>(false);
-		}
-
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
 			List<T> list = new List<T>();
@@ -315,11 +257,6 @@ namespace UnityEngine
 			}
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			return GetComponentInParent<T>(false);
-		}
-
 		public T GetComponentInParent<T>(bool includeInactive)
 		{
 			for (Transform t = ownTransform; !ReferenceEquals(t, null); t = t.parentTransform)
@@ -337,71 +274,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
-		{
-			List<T> list = new List<T>();
-			for (Transform t = ownTransform; !ReferenceEquals(t, null); t = t.parentTransform)
-			{
-				if (!includeInactive && !t.owner.activeCached)
-				{
-					continue;
-				}
-				list.AddRange(t.owner.GetComponents<T>());
-			}
-			return list.ToArray();
-		}
-
 		// ---- messages ----
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = Messages.SendToObject(this, methodName, value);
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool received = false;
-			for (Transform t = ownTransform; !ReferenceEquals(t, null); t = t.parentTransform)
-			{
-				if (t.owner.activeCached)
-				{
-					received |= Messages.SendToObject(t.owner, methodName, value);
-				}
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
 
 		public void BroadcastMessage(string methodName, SendMessageOptions options)
 		{
@@ -434,76 +307,6 @@ namespace UnityEngine
 			{
 				CollectActive(child.owner, list);
 			}
-		}
-
-		// ---- finding ----
-
-		public static GameObject Find(string name)
-		{
-			if (name == null)
-			{
-				return null;
-			}
-			if (name.Contains("/"))
-			{
-				string path = name.TrimStart('/');
-				int slash = path.IndexOf('/');
-				string first = slash < 0 ? path : path.Substring(0, slash);
-				foreach (GameObject root in EngineHost.RootObjects())
-				{
-					if (root.name == first && root.activeCached)
-					{
-						if (slash < 0)
-						{
-							return root;
-						}
-						Transform t = root.transform.Find(path.Substring(slash + 1));
-						if (!ReferenceEquals(t, null) && t.owner.activeCached)
-						{
-							return t.owner;
-						}
-					}
-				}
-				return null;
-			}
-			foreach (GameObject go in EngineHost.LiveObjects())
-			{
-				if (go.activeCached && go.name == name)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			return FindGameObjectWithTag(tag);
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			foreach (GameObject go in EngineHost.LiveObjects())
-			{
-				if (go.activeCached && go.tag == tag)
-				{
-					return go;
-				}
-			}
-			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in EngineHost.LiveObjects())
-			{
-				if (go.activeCached && go.tag == tag)
-				{
-					list.Add(go);
-				}
-			}
-			return list.ToArray();
 		}
 	}
 }

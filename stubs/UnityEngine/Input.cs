@@ -7,19 +7,17 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// The host sets the held state (SetKey, SetMouseButton, SetTouches, mousePosition, mouseScrollDelta) and the engine
-	/// calls BeginFrame at the start of each frame. GetKeyDown / GetKeyUp (and the mouse ones) are true during the frame
+	/// calls BeginFrame at the start of each frame. GetKeyDown (and the mouse Down / Up) are true during the frame
 	/// whose BeginFrame saw the key go down / up since the previous BeginFrame; a press and release between two frames
 	/// gives both in the same frame. mouseScrollDelta lasts one frame: a frame begun without a new value resets it to zero.
 	/// Touches set with SetTouches are seen as given in the next frame; in later frames without a new SetTouches, Began
-	/// and Moved touches turn Stationary (delta zero) and Ended or Canceled ones are removed.
+	/// and Moved touches turn Stationary and Ended or Canceled ones are removed.
 	/// </summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> keysPressedSinceFrame = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> keysReleasedSinceFrame = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
 		static readonly HashSet<int> buttonsHeld = new HashSet<int>();
 		static readonly HashSet<int> buttonsPressedSinceFrame = new HashSet<int>();
@@ -52,28 +50,13 @@ namespace UnityEngine
 			}
 		}
 
-		public static bool mousePresent
-		{
-			get { return true; }
-		}
-
-		public static bool touchSupported { get; set; } = true;
-
-		public static bool multiTouchEnabled { get; set; } = true;
-
 		// ---- host side ----
 
 		/// <summary>
-		/// Host: holds or releases a key. KeyCode.Mouse0..Mouse6 hold mouse buttons 0..6.
+		/// Host: holds or releases a key.
 		/// </summary>
 		public static void SetKey(KeyCode key, bool held)
 		{
-			int button = MouseButtonOf(key);
-			if (button >= 0)
-			{
-				SetMouseButton(button, held);
-				return;
-			}
 			if (held)
 			{
 				if (keysHeld.Add(key))
@@ -81,9 +64,9 @@ namespace UnityEngine
 					keysPressedSinceFrame.Add(key);
 				}
 			}
-			else if (keysHeld.Remove(key))
+			else
 			{
-				keysReleasedSinceFrame.Add(key);
+				keysHeld.Remove(key);
 			}
 		}
 
@@ -122,10 +105,7 @@ namespace UnityEngine
 		{
 			keysDown.Clear();
 			keysDown.UnionWith(keysPressedSinceFrame);
-			keysUp.Clear();
-			keysUp.UnionWith(keysReleasedSinceFrame);
 			keysPressedSinceFrame.Clear();
-			keysReleasedSinceFrame.Clear();
 
 			buttonsDown.Clear();
 			buttonsDown.UnionWith(buttonsPressedSinceFrame);
@@ -158,7 +138,6 @@ namespace UnityEngine
 					}
 					Touch still = t;
 					still.phase = TouchPhase.Stationary;
-					still.deltaPosition = Vector2.zero;
 					aged.Add(still);
 				}
 				currentTouches = aged.ToArray();
@@ -172,9 +151,7 @@ namespace UnityEngine
 		{
 			keysHeld.Clear();
 			keysPressedSinceFrame.Clear();
-			keysReleasedSinceFrame.Clear();
 			keysDown.Clear();
-			keysUp.Clear();
 			buttonsHeld.Clear();
 			buttonsPressedSinceFrame.Clear();
 			buttonsReleasedSinceFrame.Clear();
@@ -191,20 +168,12 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode key)
 		{
-			int button = MouseButtonOf(key);
-			return button >= 0 ? GetMouseButton(button) : keysHeld.Contains(key);
+			return keysHeld.Contains(key);
 		}
 
 		public static bool GetKeyDown(KeyCode key)
 		{
-			int button = MouseButtonOf(key);
-			return button >= 0 ? GetMouseButtonDown(button) : keysDown.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			int button = MouseButtonOf(key);
-			return button >= 0 ? GetMouseButtonUp(button) : keysUp.Contains(key);
+			return keysDown.Contains(key);
 		}
 
 		public static bool GetMouseButton(int button)
@@ -222,16 +191,6 @@ namespace UnityEngine
 			return buttonsUp.Contains(button);
 		}
 
-		public static bool anyKey
-		{
-			get { return keysHeld.Count > 0 || buttonsHeld.Count > 0; }
-		}
-
-		public static bool anyKeyDown
-		{
-			get { return keysDown.Count > 0 || buttonsDown.Count > 0; }
-		}
-
 		public static int touchCount
 		{
 			get { return currentTouches.Length; }
@@ -244,20 +203,6 @@ namespace UnityEngine
 				throw new ArgumentException("Index out of bounds.");
 			}
 			return currentTouches[index];
-		}
-
-		public static Touch[] touches
-		{
-			get { return (Touch[])currentTouches.Clone(); }
-		}
-
-		static int MouseButtonOf(KeyCode key)
-		{
-			if (key >= KeyCode.Mouse0 && key <= KeyCode.Mouse6)
-			{
-				return key - KeyCode.Mouse0;
-			}
-			return -1;
 		}
 	}
 }

@@ -46,7 +46,6 @@ namespace UnityEngine
 
 		// The most derived declaration of an instance method `name` taking `paramCount` parameters
 		// (any access), looking in the script's own classes only (the engine's base classes are skipped).
-		// paramCount -1 accepts any count (fewest parameters first).
 		public static MethodInfo Find(Type type, string name, int paramCount)
 		{
 			var key = (type, name, paramCount);
@@ -65,8 +64,7 @@ namespace UnityEngine
 					{
 						continue;
 					}
-					int count = m.GetParameters().Length;
-					if (paramCount >= 0 ? count == paramCount : (count <= 1 && (best == null || count < best.GetParameters().Length)))
+					if (m.GetParameters().Length == paramCount)
 					{
 						best = m;
 					}

@@ -60,11 +60,6 @@ namespace UnityEngine
 			Messages.Call(this, Table.Start);
 		}
 
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
-
 		// ---- coroutines ----
 
 		public Coroutine StartCoroutine(string methodName)
@@ -152,25 +147,6 @@ namespace UnityEngine
 				{
 					c.End(false);
 				}
-			}
-		}
-
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine c in coroutines.ToArray())
-			{
-				if (ReferenceEquals(c.rootRoutine, routine))
-				{
-					c.End(false);
-				}
-			}
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			if (routine != null && ReferenceEquals(routine.ownerBehaviour, this))
-			{
-				routine.End(false);
 			}
 		}
 

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Object): base of every engine object; a destroyed object compares equal to null.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -34,11 +33,6 @@ namespace UnityEngine
 		internal virtual void SetObjectName(string value)
 		{
 			objectName = value ?? "";
-		}
-
-		public int GetInstanceID()
-		{
-			return instanceId;
 		}
 
 		static bool IsAlive(Object o)
@@ -97,49 +91,14 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)Cloner.Instantiate(original, null, false, null);
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			return Cloner.Instantiate(original, null, false, null);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, false, null);
-		}
-
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, instantiateInWorldSpace, null);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, null, true, new Cloner.Placement(position, rotation));
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Cloner.Instantiate(original, parent, true, new Cloner.Placement(position, rotation));
+			return (T)Cloner.Instantiate(original);
 		}
 
 		// ---- destruction ----
 
 		public static void Destroy(Object obj)
 		{
-			EngineHost.ScheduleDestroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
-		{
-			EngineHost.ScheduleDestroy(obj, t);
-		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			EngineHost.DestroyNow(obj);
+			EngineHost.ScheduleDestroy(obj);
 		}
 
 		public static void DontDestroyOnLoad(Object target)
@@ -205,37 +164,6 @@ namespace UnityEngine
 					if (list[i] is T t && !list[i].isDestroyed)
 					{
 						found.Add(t);
-					}
-				}
-			}
-			return found.ToArray();
-		}
-
-		public static Object FindObjectOfType(Type type)
-		{
-			Object[] all = FindObjectsOfType(type);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> found = new List<Object>();
-			foreach (GameObject go in EngineHost.LiveObjects())
-			{
-				if (!go.activeInHierarchy)
-				{
-					continue;
-				}
-				if (type.IsInstanceOfType(go))
-				{
-					found.Add(go);
-					continue;
-				}
-				foreach (Component c in go.components)
-				{
-					if (type.IsInstanceOfType(c) && !c.isDestroyed)
-					{
-						found.Add(c);
 					}
 				}
 			}

@@ -35,8 +35,6 @@ namespace UnityEngine
 
 		// Runtime state (not copied by Instantiate): the clone starts idle.
 		bool playing;
-		bool paused;
-		float playStartTime;
 		// Time until which particles of the last emission live; below the clock when none are left.
 		float particlesUntil = float.NegativeInfinity;
 
@@ -52,24 +50,6 @@ namespace UnityEngine
 		static float Now
 		{
 			get { return Time.time; }
-		}
-
-		/// <summary>
-		/// Emitting: played, not stopped, and (unless looping) within its duration.
-		/// </summary>
-		public bool isPlaying
-		{
-			get { return playing && !paused && (loop || Now < playStartTime + duration); }
-		}
-
-		public bool isPaused
-		{
-			get { return playing && paused; }
-		}
-
-		public bool isStopped
-		{
-			get { return !isPlaying && !isPaused && !SelfAlive(); }
 		}
 
 		public void Play()
@@ -98,22 +78,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Pause()
-		{
-			Pause(true);
-		}
-
-		public void Pause(bool withChildren)
-		{
-			foreach (ParticleSystem ps in Systems(withChildren, false))
-			{
-				if (ps.playing)
-				{
-					ps.paused = true;
-				}
-			}
-		}
-
 		public void Clear()
 		{
 			Clear(true);
@@ -125,11 +89,6 @@ namespace UnityEngine
 			{
 				ps.ClearSelf();
 			}
-		}
-
-		public bool IsAlive()
-		{
-			return IsAlive(true);
 		}
 
 		/// <summary>
@@ -149,15 +108,8 @@ namespace UnityEngine
 
 		void PlaySelf()
 		{
-			if (playing && paused)
-			{
-				paused = false;
-				return;
-			}
 			playing = true;
-			paused = false;
-			playStartTime = Now;
-			particlesUntil = loop ? float.PositiveInfinity : playStartTime + duration;
+			particlesUntil = loop ? float.PositiveInfinity : Now + duration;
 		}
 
 		void StopSelf()
@@ -167,7 +119,6 @@ namespace UnityEngine
 				return;
 			}
 			playing = false;
-			paused = false;
 			if (loop)
 			{
 				particlesUntil = Now + startLifetime;
@@ -237,7 +188,6 @@ namespace UnityEngine
 		internal override void EngineDisable()
 		{
 			playing = false;
-			paused = false;
 			particlesUntil = float.NegativeInfinity;
 		}
 	}

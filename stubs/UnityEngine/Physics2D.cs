@@ -11,23 +11,12 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		Collider2D colliderValue;
-		Vector2 pointValue;
-		Vector2 normalValue;
 		float distanceValue;
-		float fractionValue;
 
-		internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance, float fraction)
+		internal RaycastHit2D(Collider2D collider, float distance)
 		{
 			colliderValue = collider;
-			pointValue = point;
-			normalValue = normal;
 			distanceValue = distance;
-			fractionValue = fraction;
-		}
-
-		public Collider2D collider
-		{
-			get { return colliderValue; }
 		}
 
 		/// <summary>
@@ -38,28 +27,9 @@ namespace UnityEngine
 			get { return colliderValue != null ? colliderValue.transform : null; }
 		}
 
-		public Vector2 point
-		{
-			get { return pointValue; }
-			set { pointValue = value; }
-		}
-
-		public Vector2 normal
-		{
-			get { return normalValue; }
-			set { normalValue = value; }
-		}
-
 		public float distance
 		{
 			get { return distanceValue; }
-			set { distanceValue = value; }
-		}
-
-		public float fraction
-		{
-			get { return fractionValue; }
-			set { fractionValue = value; }
 		}
 
 		public static implicit operator bool(RaycastHit2D hit)
@@ -78,61 +48,16 @@ namespace UnityEngine
 	{
 		public const int IgnoreRaycastLayer = 1 << 2;
 		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-		public const int AllLayers = ~0;
-
-		public static bool queriesHitTriggers { get; set; } = true;
-
-		public static bool queriesStartInColliders { get; set; } = true;
 
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
 		{
 			return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
 		}
 
-		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-		{
-			return Raycast(origin, direction, distance, DefaultRaycastLayers);
-		}
-
 		public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
 		{
 			List<RaycastHit2D> hits = Query(origin, direction, distance, layerMask);
 			return hits.Count > 0 ? hits[0] : new RaycastHit2D();
-		}
-
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction)
-		{
-			return Query(origin, direction, float.PositiveInfinity, DefaultRaycastLayers).ToArray();
-		}
-
-		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask = DefaultRaycastLayers)
-		{
-			return Query(origin, direction, distance, layerMask).ToArray();
-		}
-
-		/// <summary>
-		/// The collider under the point (nearest the camera first), or null.
-		/// </summary>
-		public static Collider2D OverlapPoint(Vector2 point)
-		{
-			return OverlapPoint(point, DefaultRaycastLayers);
-		}
-
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask)
-		{
-			List<RaycastHit2D> hits = Query(point, Vector2.zero, 0f, layerMask);
-			return hits.Count > 0 ? hits[0].collider : null;
-		}
-
-		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers)
-		{
-			List<RaycastHit2D> hits = Query(point, Vector2.zero, 0f, layerMask);
-			Collider2D[] result = new Collider2D[hits.Count];
-			for (int i = 0; i < hits.Count; i++)
-			{
-				result[i] = hits[i].collider;
-			}
-			return result;
 		}
 
 		static List<RaycastHit2D> Query(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -150,30 +75,20 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				if (c.isTrigger && !queriesHitTriggers)
-				{
-					continue;
-				}
 				if (pointTest)
 				{
 					if (c.ContainsPoint(origin))
 					{
-						hits.Add(new RaycastHit2D(c, origin, Vector2.zero, 0f, 0f));
+						hits.Add(new RaycastHit2D(c, 0f));
 						depths.Add(c.transform.position.z);
 						orders.Add(i);
 					}
 					continue;
 				}
 				float t;
-				Vector2 normal;
-				if (c.RayEntry(origin, dir, out t, out normal) && t <= distance)
+				if (c.RayEntry(origin, dir, out t) && t <= distance)
 				{
-					if (t == 0f && !queriesStartInColliders)
-					{
-						continue;
-					}
-					float fraction = float.IsInfinity(distance) || distance <= 0f ? 0f : t / distance;
-					hits.Add(new RaycastHit2D(c, origin + dir * t, normal, t, fraction));
+					hits.Add(new RaycastHit2D(c, t));
 					depths.Add(c.transform.position.z);
 					orders.Add(i);
 				}

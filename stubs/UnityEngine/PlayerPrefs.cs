@@ -12,8 +12,6 @@ namespace UnityEngine
 		sealed class Store
 		{
 			public Dictionary<string, string> strings = new Dictionary<string, string>();
-			public Dictionary<string, int> ints = new Dictionary<string, int>();
-			public Dictionary<string, float> floats = new Dictionary<string, float>();
 		}
 
 		static Store store;
@@ -46,8 +44,6 @@ namespace UnityEngine
 					}
 					store = store ?? new Store();
 					store.strings = store.strings ?? new Dictionary<string, string>();
-					store.ints = store.ints ?? new Dictionary<string, int>();
-					store.floats = store.floats ?? new Dictionary<string, float>();
 					loadedFrom = path;
 				}
 				return store;
@@ -56,10 +52,7 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value)
 		{
-			Store s = Data;
-			s.ints.Remove(key);
-			s.floats.Remove(key);
-			s.strings[key] = value ?? "";
+			Data.strings[key] = value ?? "";
 		}
 
 		public static string GetString(string key)
@@ -73,64 +66,14 @@ namespace UnityEngine
 			return Data.strings.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
-		public static void SetInt(string key, int value)
-		{
-			Store s = Data;
-			s.strings.Remove(key);
-			s.floats.Remove(key);
-			s.ints[key] = value;
-		}
-
-		public static int GetInt(string key)
-		{
-			return GetInt(key, 0);
-		}
-
-		public static int GetInt(string key, int defaultValue)
-		{
-			int value;
-			return Data.ints.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			Store s = Data;
-			s.strings.Remove(key);
-			s.ints.Remove(key);
-			s.floats[key] = value;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			float value;
-			return Data.floats.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
 		public static bool HasKey(string key)
 		{
-			Store s = Data;
-			return s.strings.ContainsKey(key) || s.ints.ContainsKey(key) || s.floats.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
-			Store s = Data;
-			s.strings.Remove(key);
-			s.ints.Remove(key);
-			s.floats.Remove(key);
+			return Data.strings.ContainsKey(key);
 		}
 
 		public static void DeleteAll()
 		{
-			Store s = Data;
-			s.strings.Clear();
-			s.ints.Clear();
-			s.floats.Clear();
+			Data.strings.Clear();
 			Write();
 		}
 

@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Random): one shared System.Random, reseeded by InitState.
-using System;
-
 namespace UnityEngine
 {
 	public static class Random
@@ -38,27 +36,6 @@ namespace UnityEngine
 				return min;
 			}
 			return generator.Next(max + 1, min + 1);
-		}
-
-		/// <summary>
-		/// A float in [min, max], both ends included.
-		/// </summary>
-		public static float Range(float min, float max)
-		{
-			return min + (max - min) * value;
-		}
-
-		/// <summary>
-		/// A point inside the circle of radius 1.
-		/// </summary>
-		public static Vector2 insideUnitCircle
-		{
-			get
-			{
-				double angle = generator.NextDouble() * Math.PI * 2.0;
-				double radius = Math.Sqrt(generator.NextDouble());
-				return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
-			}
 		}
 	}
 }

@@ -14,9 +14,6 @@ namespace UnityEngine
 		int sortingOrderValue;
 
 		[SerializeField]
-		string sortingLayerNameValue = "Default";
-
-		[SerializeField]
 		Material sharedMaterialValue;
 
 		// This renderer's own copy of the shared material, made on first use of `material`; not copied by Instantiate.
@@ -38,28 +35,9 @@ namespace UnityEngine
 			set { sortingOrderValue = value; }
 		}
 
-		public string sortingLayerName
-		{
-			get { return sortingLayerNameValue; }
-			set { sortingLayerNameValue = value ?? "Default"; }
-		}
-
-		/// <summary>
-		/// The material as assigned (shared with other renderers).
-		/// </summary>
-		public Material sharedMaterial
-		{
-			get { return sharedMaterialValue; }
-			set
-			{
-				sharedMaterialValue = value;
-				ownMaterial = null;
-			}
-		}
-
 		/// <summary>
 		/// This renderer's own material: on first read a copy of sharedMaterial (or a new white one) that then becomes
-		/// the shared one too, so changing it affects this renderer only. Setting it uses the given material as is.
+		/// the shared one too, so changing it affects this renderer only.
 		/// </summary>
 		public Material material
 		{
@@ -72,19 +50,6 @@ namespace UnityEngine
 				}
 				return ownMaterial;
 			}
-			set
-			{
-				sharedMaterialValue = value;
-				ownMaterial = value;
-			}
-		}
-
-		/// <summary>
-		/// Enabled on an active GameObject (there is no view frustum here).
-		/// </summary>
-		public bool isVisible
-		{
-			get { return enabledValue && !ReferenceEquals(gameObject, null) && gameObject.activeInHierarchy; }
 		}
 	}
 
@@ -98,9 +63,6 @@ namespace UnityEngine
 
 		[SerializeField]
 		bool flipXValue;
-
-		[SerializeField]
-		bool flipYValue;
 
 		public Sprite sprite
 		{
@@ -121,12 +83,6 @@ namespace UnityEngine
 		{
 			get { return flipXValue; }
 			set { flipXValue = value; }
-		}
-
-		public bool flipY
-		{
-			get { return flipYValue; }
-			set { flipYValue = value; }
 		}
 	}
 

@@ -8,7 +8,6 @@ namespace UnityEngine
 		// Kept in double so that long runs do not drift; the public members are floats as in Unity.
 		internal static double timeExact;
 		internal static double unscaledTimeExact;
-		internal static double timeSinceLevelLoadExact;
 		static double delta;
 		static double unscaledDelta;
 		static int frames;
@@ -23,39 +22,10 @@ namespace UnityEngine
 			get { return (float)unscaledDelta; }
 		}
 
-		public static float smoothDeltaTime
-		{
-			get { return (float)delta; }
-		}
-
 		public static float time
 		{
 			get { return (float)timeExact; }
 		}
-
-		public static float unscaledTime
-		{
-			get { return (float)unscaledTimeExact; }
-		}
-
-		public static float realtimeSinceStartup
-		{
-			get { return (float)unscaledTimeExact; }
-		}
-
-		public static float timeSinceLevelLoad
-		{
-			get { return (float)timeSinceLevelLoadExact; }
-		}
-
-		public static float fixedTime
-		{
-			get { return (float)timeExact; }
-		}
-
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
 
 		public static float timeScale
 		{
@@ -75,7 +45,6 @@ namespace UnityEngine
 			delta = unscaled * scale;
 			timeExact += delta;
 			unscaledTimeExact += unscaled;
-			timeSinceLevelLoadExact += delta;
 		}
 
 		internal static void ResetClock()
@@ -83,11 +52,9 @@ namespace UnityEngine
 			scale = 1f;
 			timeExact = 0;
 			unscaledTimeExact = 0;
-			timeSinceLevelLoadExact = 0;
 			delta = 0;
 			unscaledDelta = 0;
 			frames = 0;
-			fixedDeltaTime = 0.02f;
 		}
 	}
 }

@@ -20,17 +20,6 @@ namespace UnityEngine
 			this.fingerId = fingerId;
 			this.position = position;
 			this.phase = phase;
-			deltaPosition = Vector2.zero;
-			tapCount = 1;
-		}
-
-		public Touch(int fingerId, Vector2 position, TouchPhase phase, Vector2 deltaPosition)
-		{
-			this.fingerId = fingerId;
-			this.position = position;
-			this.phase = phase;
-			this.deltaPosition = deltaPosition;
-			tapCount = 1;
 		}
 
 		public int fingerId { get; set; }
@@ -40,14 +29,7 @@ namespace UnityEngine
 		/// </summary>
 		public Vector2 position { get; set; }
 
-		/// <summary>
-		/// Movement since the previous frame, in pixels.
-		/// </summary>
-		public Vector2 deltaPosition { get; set; }
-
 		public TouchPhase phase { get; set; }
-
-		public int tapCount { get; set; }
 
 		public override string ToString()
 		{

@@ -10,8 +10,6 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 		internal Vector3 localPositionValue = new Vector3(0f, 0f, 0f);
 		internal Vector3 localScaleValue = new Vector3(1f, 1f, 1f);
-		// Stored only: rotation plays no part in positions here.
-		internal Quaternion localRotationValue = Quaternion.identity;
 
 		protected Transform()
 		{
@@ -27,19 +25,6 @@ namespace UnityEngine
 		{
 			get { return localScaleValue; }
 			set { localScaleValue = value; }
-		}
-
-		public Quaternion localRotation
-		{
-			get { return localRotationValue; }
-			set { localRotationValue = value; }
-		}
-
-		// No rotation maths in this stand-in: the world rotation is the local one.
-		public Quaternion rotation
-		{
-			get { return localRotationValue; }
-			set { localRotationValue = value; }
 		}
 
 		public Vector3 position
@@ -85,16 +70,6 @@ namespace UnityEngine
 		static float Divide(float a, float b)
 		{
 			return b == 0f ? 0f : a / b;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position = position + translation;
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z));
 		}
 
 		// ---- hierarchy ----
@@ -194,60 +169,6 @@ namespace UnityEngine
 			return children[index];
 		}
 
-		public int GetSiblingIndex()
-		{
-			return ReferenceEquals(parentTransform, null) ? EngineHost.RootIndex(owner) : parentTransform.children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if (ReferenceEquals(parentTransform, null))
-			{
-				return;
-			}
-			List<Transform> list = parentTransform.children;
-			list.Remove(this);
-			if (index < 0)
-			{
-				index = 0;
-			}
-			if (index > list.Count)
-			{
-				index = list.Count;
-			}
-			list.Insert(index, this);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public bool IsChildOf(Transform other)
-		{
-			for (Transform t = this; !ReferenceEquals(t, null); t = t.parentTransform)
-			{
-				if (ReferenceEquals(t, other))
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
 		// Finds a child by name, or by a path "a/b/c" of names below this transform (inactive ones too).
 		public Transform Find(string n)
 		{
@@ -310,24 +231,6 @@ namespace UnityEngine
 		{
 			get { return new Vector2(localPositionValue.x, localPositionValue.y); }
 			set { localPositionValue = new Vector3(value.x, value.y, localPositionValue.z); }
-		}
-
-		public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
-		{
-			if (axis == Axis.Horizontal)
-			{
-				sizeDeltaValue = new Vector2(size, sizeDeltaValue.y);
-			}
-			else
-			{
-				sizeDeltaValue = new Vector2(sizeDeltaValue.x, size);
-			}
-		}
-
-		public enum Axis
-		{
-			Horizontal = 0,
-			Vertical = 1
 		}
 	}
 }

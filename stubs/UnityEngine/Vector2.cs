@@ -24,61 +24,6 @@ namespace UnityEngine
 			get { return new Vector2(0f, 0f); }
 		}
 
-		public static Vector2 one
-		{
-			get { return new Vector2(1f, 1f); }
-		}
-
-		public static Vector2 up
-		{
-			get { return new Vector2(0f, 1f); }
-		}
-
-		public static Vector2 down
-		{
-			get { return new Vector2(0f, -1f); }
-		}
-
-		public static Vector2 left
-		{
-			get { return new Vector2(-1f, 0f); }
-		}
-
-		public static Vector2 right
-		{
-			get { return new Vector2(1f, 0f); }
-		}
-
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0:
-						return x;
-					case 1:
-						return y;
-					default:
-						throw new IndexOutOfRangeException("Vector2 index must be 0 or 1.");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0:
-						x = value;
-						break;
-					case 1:
-						y = value;
-						break;
-					default:
-						throw new IndexOutOfRangeException("Vector2 index must be 0 or 1.");
-				}
-			}
-		}
-
 		public float sqrMagnitude
 		{
 			get { return x * x + y * y; }
@@ -117,23 +62,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void Set(float newX, float newY)
-		{
-			x = newX;
-			y = newY;
-		}
-
-		public void Scale(Vector2 scale)
-		{
-			x *= scale.x;
-			y *= scale.y;
-		}
-
-		public static Vector2 Scale(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x * b.x, a.y * b.y);
-		}
-
 		public static float Distance(Vector2 a, Vector2 b)
 		{
 			return (a - b).magnitude;
@@ -157,54 +85,6 @@ namespace UnityEngine
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
 		}
 
-		/// <summary>
-		/// Moves from current toward target by at most maxDistanceDelta, never past the target.
-		/// </summary>
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
-		{
-			Vector2 delta = target - current;
-			float dist = delta.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f)
-			{
-				return target;
-			}
-			return current + delta / dist * maxDistanceDelta;
-		}
-
-		public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
-		{
-			float m = vector.magnitude;
-			if (m > maxLength && m > 0f)
-			{
-				return vector / m * maxLength;
-			}
-			return vector;
-		}
-
-		/// <summary>
-		/// Unsigned angle in degrees between the two vectors.
-		/// </summary>
-		public static float Angle(Vector2 from, Vector2 to)
-		{
-			float denominator = from.magnitude * to.magnitude;
-			if (denominator < 1e-15f)
-			{
-				return 0f;
-			}
-			float cos = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
-			return (float)Math.Acos(cos) * Mathf.Rad2Deg;
-		}
-
-		public static Vector2 Min(Vector2 a, Vector2 b)
-		{
-			return new Vector2(Math.Min(a.x, b.x), Math.Min(a.y, b.y));
-		}
-
-		public static Vector2 Max(Vector2 a, Vector2 b)
-		{
-			return new Vector2(Math.Max(a.x, b.x), Math.Max(a.y, b.y));
-		}
-
 		public static Vector2 operator +(Vector2 a, Vector2 b)
 		{
 			return new Vector2(a.x + b.x, a.y + b.y);
@@ -225,24 +105,9 @@ namespace UnityEngine
 			return new Vector2(a.x * d, a.y * d);
 		}
 
-		public static Vector2 operator *(float d, Vector2 a)
-		{
-			return new Vector2(a.x * d, a.y * d);
-		}
-
-		public static Vector2 operator *(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x * b.x, a.y * b.y);
-		}
-
 		public static Vector2 operator /(Vector2 a, float d)
 		{
 			return new Vector2(a.x / d, a.y / d);
-		}
-
-		public static Vector2 operator /(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x / b.x, a.y / b.y);
 		}
 
 		/// <summary>

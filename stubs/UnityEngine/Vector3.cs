@@ -36,41 +36,6 @@ namespace UnityEngine
 			get { return new Vector3(0f, 0f, 0f); }
 		}
 
-		public static Vector3 one
-		{
-			get { return new Vector3(1f, 1f, 1f); }
-		}
-
-		public static Vector3 up
-		{
-			get { return new Vector3(0f, 1f, 0f); }
-		}
-
-		public static Vector3 down
-		{
-			get { return new Vector3(0f, -1f, 0f); }
-		}
-
-		public static Vector3 left
-		{
-			get { return new Vector3(-1f, 0f, 0f); }
-		}
-
-		public static Vector3 right
-		{
-			get { return new Vector3(1f, 0f, 0f); }
-		}
-
-		public static Vector3 forward
-		{
-			get { return new Vector3(0f, 0f, 1f); }
-		}
-
-		public static Vector3 back
-		{
-			get { return new Vector3(0f, 0f, -1f); }
-		}
-
 		public float this[int index]
 		{
 			get
@@ -104,11 +69,6 @@ namespace UnityEngine
 						throw new IndexOutOfRangeException("Vector3 index must be 0, 1 or 2.");
 				}
 			}
-		}
-
-		public float sqrMagnitude
-		{
-			get { return x * x + y * y + z * z; }
 		}
 
 		public float magnitude
@@ -146,124 +106,9 @@ namespace UnityEngine
 			}
 		}
 
-		public void Set(float newX, float newY, float newZ)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
-		}
-
-		public void Scale(Vector3 scale)
-		{
-			x *= scale.x;
-			y *= scale.y;
-			z *= scale.z;
-		}
-
 		public static Vector3 Scale(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		}
-
-		public static Vector3 Normalize(Vector3 value)
-		{
-			return value.normalized;
-		}
-
-		public static float Magnitude(Vector3 vector)
-		{
-			return vector.magnitude;
-		}
-
-		public static float SqrMagnitude(Vector3 vector)
-		{
-			return vector.sqrMagnitude;
-		}
-
-		public static float Distance(Vector3 a, Vector3 b)
-		{
-			return (a - b).magnitude;
-		}
-
-		public static float Dot(Vector3 a, Vector3 b)
-		{
-			return a.x * b.x + a.y * b.y + a.z * b.z;
-		}
-
-		public static Vector3 Cross(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		}
-
-		/// <summary>
-		/// t is clamped to [0, 1].
-		/// </summary>
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-		{
-			return LerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
-		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t)
-		{
-			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
-		/// <summary>
-		/// Moves from current toward target by at most maxDistanceDelta, never past the target.
-		/// </summary>
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta)
-		{
-			Vector3 delta = target - current;
-			float dist = delta.magnitude;
-			if (dist <= maxDistanceDelta || dist == 0f)
-			{
-				return target;
-			}
-			return current + delta / dist * maxDistanceDelta;
-		}
-
-		public static Vector3 ClampMagnitude(Vector3 vector, float maxLength)
-		{
-			float m = vector.magnitude;
-			if (m > maxLength && m > 0f)
-			{
-				return vector / m * maxLength;
-			}
-			return vector;
-		}
-
-		/// <summary>
-		/// Unsigned angle in degrees between the two vectors.
-		/// </summary>
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			float denominator = from.magnitude * to.magnitude;
-			if (denominator < 1e-15f)
-			{
-				return 0f;
-			}
-			float cos = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
-			return (float)Math.Acos(cos) * Mathf.Rad2Deg;
-		}
-
-		public static Vector3 Project(Vector3 vector, Vector3 onNormal)
-		{
-			float sqr = onNormal.sqrMagnitude;
-			if (sqr < 1e-15f)
-			{
-				return zero;
-			}
-			return onNormal * (Dot(vector, onNormal) / sqr);
-		}
-
-		public static Vector3 Min(Vector3 a, Vector3 b)
-		{
-			return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
-		}
-
-		public static Vector3 Max(Vector3 a, Vector3 b)
-		{
-			return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
 		}
 
 		public static Vector3 operator +(Vector3 a, Vector3 b)
@@ -276,24 +121,9 @@ namespace UnityEngine
 			return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		}
 
-		public static Vector3 operator -(Vector3 a)
-		{
-			return new Vector3(-a.x, -a.y, -a.z);
-		}
-
 		public static Vector3 operator *(Vector3 a, float d)
 		{
 			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public static Vector3 operator *(float d, Vector3 a)
-		{
-			return new Vector3(a.x * d, a.y * d, a.z * d);
-		}
-
-		public static Vector3 operator /(Vector3 a, float d)
-		{
-			return new Vector3(a.x / d, a.y / d, a.z / d);
 		}
 
 		/// <summary>

@@ -13,16 +13,7 @@ namespace UnityEngine.UI
 		}
 
 		[SerializeField]
-		bool interactableValue = true;
-
-		[SerializeField]
 		ButtonClickedEvent onClickValue = new ButtonClickedEvent();
-
-		public bool interactable
-		{
-			get { return interactableValue; }
-			set { interactableValue = value; }
-		}
 
 		/// <summary>
 		/// Listeners run by onClick.Invoke(); a clone made by Instantiate starts with none.
@@ -30,15 +21,6 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick
 		{
 			get { return onClickValue ?? (onClickValue = new ButtonClickedEvent()); }
-			set { onClickValue = value; }
-		}
-
-		/// <summary>
-		/// Whether a click would reach it now: enabled, on an active GameObject, and interactable (stand-in helper).
-		/// </summary>
-		public bool IsInteractable()
-		{
-			return interactableValue && isActiveAndEnabled;
 		}
 	}
 }

@@ -9,24 +9,10 @@ namespace UnityEngine.UI
 		[SerializeField]
 		Color colorValue = Color.white;
 
-		[SerializeField]
-		bool raycastTargetValue = true;
-
 		public Color color
 		{
 			get { return colorValue; }
 			set { colorValue = value; }
-		}
-
-		public bool raycastTarget
-		{
-			get { return raycastTargetValue; }
-			set { raycastTargetValue = value; }
-		}
-
-		public RectTransform rectTransform
-		{
-			get { return transform as RectTransform; }
 		}
 	}
 
@@ -34,9 +20,6 @@ namespace UnityEngine.UI
 	{
 		[SerializeField]
 		string textValue = "";
-
-		[SerializeField]
-		int fontSizeValue = 14;
 
 		/// <summary>
 		/// The shown string (null is stored as "").
@@ -46,12 +29,6 @@ namespace UnityEngine.UI
 			get { return textValue; }
 			set { textValue = value ?? ""; }
 		}
-
-		public int fontSize
-		{
-			get { return fontSizeValue; }
-			set { fontSizeValue = value; }
-		}
 	}
 
 	public class Image : Graphic
@@ -59,31 +36,10 @@ namespace UnityEngine.UI
 		[SerializeField]
 		Sprite spriteValue;
 
-		[SerializeField]
-		float fillAmountValue = 1f;
-
-		[SerializeField]
-		bool preserveAspectValue;
-
 		public Sprite sprite
 		{
 			get { return spriteValue; }
 			set { spriteValue = value; }
-		}
-
-		/// <summary>
-		/// 0..1 (default 1).
-		/// </summary>
-		public float fillAmount
-		{
-			get { return fillAmountValue; }
-			set { fillAmountValue = Mathf.Clamp01(value); }
-		}
-
-		public bool preserveAspect
-		{
-			get { return preserveAspectValue; }
-			set { preserveAspectValue = value; }
 		}
 	}
 }
