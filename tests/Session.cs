@@ -27,6 +27,8 @@ namespace Game.Tests
 			ownsData = dataPath == null;
 			DataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
 			Console.SetOut(output);
+			// Each test plays the same map whatever ran before it; a test may reseed for another one.
+			UnityEngine.Random.InitState(0);
 			Start(args);
 		}
 
