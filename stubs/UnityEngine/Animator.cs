@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Animator, UnityEngine.RuntimeAnimatorController): animation parameters
-// are not kept; no animation plays.
+// are kept as data; no animation plays.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	/// <summary>
@@ -20,12 +22,14 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Setting a parameter does nothing: nothing reads them back and there is no state machine.
+	/// Parameters are kept while the animator runs (a trigger as 1); there is no state machine.
 	/// </summary>
 	public class Animator : Behaviour
 	{
 		[SerializeField]
 		RuntimeAnimatorController controller;
+
+		readonly Dictionary<string, int> parameters = new Dictionary<string, int>();
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
@@ -43,10 +47,15 @@ namespace UnityEngine
 
 		public void SetInteger(string name, int value)
 		{
+			if (isInitialized)
+			{
+				parameters[name] = value;
+			}
 		}
 
 		public void SetTrigger(string name)
 		{
+			SetInteger(name, 1);
 		}
 	}
 }
