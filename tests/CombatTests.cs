@@ -222,17 +222,23 @@ namespace Game.Tests
 			}
 		}
 
+		// Waits for the first dark barracks, closes the enemy panel and rings the centre with three protectors.
+		static void DefendFirstArrival(Session s)
+		{
+			WaitFor(s, () => LevelLogic.instance.darkkBarracksSpawned == 1, 70, 1);
+			s.Run("click ContinueButton");
+			Build(s, 9, 9, "PROTECTOR");
+			Build(s, 11, 11, "PROTECTOR");
+			Build(s, 11, 9, "PROTECTOR");
+		}
+
 		[Fact]
 		public void Job10_Combat()
 		{
 			using (Session s = Start("Easy", 1, true))
 			{
 				LevelLogic level = LevelLogic.instance;
-				WaitFor(s, () => level.darkkBarracksSpawned == 1, 70, 1);
-				s.Run("click ContinueButton");
-				Build(s, 9, 9, "PROTECTOR");
-				Build(s, 11, 11, "PROTECTOR");
-				Build(s, 11, 9, "PROTECTOR");
+				DefendFirstArrival(s);
 				float range = level.config.protector_range * UILogic.instance.config.tileSizeX;
 				bool shot = false, latched = false, reused = false;
 				HashSet<DarkSoldier> pooled = new HashSet<DarkSoldier>();
@@ -296,11 +302,7 @@ namespace Game.Tests
 			using (Session s = Start("Easy", 3, true))
 			{
 				LevelLogic level = LevelLogic.instance;
-				WaitFor(s, () => level.darkkBarracksSpawned == 1, 70, 1);
-				s.Run("click ContinueButton");
-				Build(s, 9, 9, "PROTECTOR");
-				Build(s, 11, 11, "PROTECTOR");
-				Build(s, 11, 9, "PROTECTOR");
+				DefendFirstArrival(s);
 				WaitFor(s, () => UILogic.instance.tutorialPanel.objectivePanel.activeSelf, 10);
 				s.Run("click ContinueButton");
 				Assert.Equal(7, UILogic.instance.tutorialPanel.step);
