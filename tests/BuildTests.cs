@@ -233,6 +233,11 @@ namespace Game.Tests
 				Assert.DoesNotContain("alpha", Line(screen, "Click/Requirement"));
 				screen = s.Run("click SEEDER", "wait 0.2", "show");
 				Assert.Contains("alpha=", Line(screen, "Click/Requirement"));
+				// Another structure shown during that flash, then clicked again during its fade-in: once both end, the
+				// line is back at its own alpha.
+				screen = s.Run("click WATER_EXTRACTOR", "click WATER_EXTRACTOR", "wait 1", "show");
+				Assert.Contains("\"Water extractor\"", Line(screen, "Click/Title"));
+				Assert.DoesNotContain("alpha", Line(screen, "Click/Requirement"));
 				Assert.Equal(TileType.EMPTY, T(10, 9).type);
 				// First click selects (description with its costs), the second builds.
 				screen = s.Run("click PROTECTOR", "wait 0.3", "show");

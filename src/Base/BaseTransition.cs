@@ -23,7 +23,6 @@ namespace Base
 
 		List<Component> targets = new List<Component>();
 		List<float> originals = new List<float>();
-		List<float> lastSet = new List<float>();
 		// 0 is hidden, 1 shows every target at its own alpha.
 		float level = 1f;
 		float stayTime;
@@ -172,16 +171,11 @@ namespace Base
 		{
 			targets.Clear();
 			originals.Clear();
-			lastSet.Clear();
 
 			Collect(gameObject);
 
 			foreach(Component target in targets)
-			{
-				float alpha = GetAlpha(target);
-				originals.Add(alpha);
-				lastSet.Add(alpha);
-			}
+				originals.Add(GetAlpha(target));
 		}
 
 		void Collect(GameObject go)
@@ -197,23 +191,15 @@ namespace Base
 		}
 
 		/// <summary>
-		/// An alpha changed by somebody else since the last step becomes the target's own alpha.
+		/// Each target's alpha is its own alpha, taken when the fade started, times the value; an
+		/// effect that changes the alpha meanwhile (a flash) does not become the target's own.
 		/// </summary>
 		void Apply(float value)
 		{
 			for(int i = 0; i < targets.Count; i++)
 			{
-				if(targets[i] == null)
-					continue;
-
-				float current = GetAlpha(targets[i]);
-
-				if(current != lastSet[i])
-					originals[i] = current;
-
-				float alpha = originals[i] * value;
-				SetAlpha(targets[i], alpha);
-				lastSet[i] = alpha;
+				if(targets[i] != null)
+					SetAlpha(targets[i], originals[i] * value);
 			}
 		}
 	}

@@ -24,8 +24,14 @@ namespace Base
 			graphic.color = c;
 		}
 
+		/// <summary>
+		/// A running effect ends first, so that its mid-way alpha is not taken as the graphic's own.
+		/// </summary>
 		protected override void AddTargets(GameObject go, List<Component> into)
 		{
+			foreach(BaseSimpleEffectsUI effect in go.GetComponents<BaseSimpleEffectsUI>())
+				effect.Stop();
+
 			into.AddRange(go.GetComponents<Graphic>());
 		}
 	}
