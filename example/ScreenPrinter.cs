@@ -1,4 +1,5 @@
-// The `show` command: the screen as text (the clock, the UI under the Canvas, the revealed map and the live units).
+// The `show` command: the screen as text (the clock and colour, the UI under the Canvas, the revealed map, the seeder
+// reminder arrows and the live units).
 using System.Collections.Generic;
 using System.Globalization;
 using System.Text;
@@ -13,7 +14,7 @@ namespace Host
 		static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
 		/// <summary>
-		/// The screen in the layout of shared/host.md, one line per element, each ending with a newline.
+		/// The screen in the layout the README describes, one line per element, each ending with a newline.
 		/// </summary>
 		public static string Render()
 		{
@@ -28,6 +29,7 @@ namespace Host
 				}
 			}
 			Map(sb);
+			Arrows(sb);
 			Units(sb);
 			return sb.ToString();
 		}
@@ -53,12 +55,19 @@ namespace Host
 				Vector3 p = camera.transform.position;
 				sb.Append(" camera=(").Append(p.x.ToString("F2", Inv)).Append(',').Append(p.y.ToString("F2", Inv)).Append(')');
 				sb.Append(" size=").Append(camera.orthographicSize.ToString("F2", Inv));
+				Color c = camera.backgroundColor;
+				sb.Append(" background=#").Append(Hex(c.r)).Append(Hex(c.g)).Append(Hex(c.b));
 			}
 			else
 			{
 				sb.Append(" camera=none");
 			}
 			sb.Append('\n');
+		}
+
+		static string Hex(float channel)
+		{
+			return Mathf.RoundToInt(Mathf.Clamp01(channel) * 255f).ToString("X2", Inv);
 		}
 
 		/// <summary>
@@ -95,6 +104,10 @@ namespace Host
 				if (graphic != null && graphic.color.a < 1f)
 				{
 					sb.Append(" alpha=").Append(graphic.color.a.ToString("0.##", Inv));
+				}
+				if (go.transform.localScale.x < 1f)
+				{
+					sb.Append(" fill=").Append(go.transform.localScale.x.ToString("0.##", Inv));
 				}
 				sb.Append('\n');
 			}
@@ -152,6 +165,39 @@ namespace Host
 				}
 				sb.Append('\n');
 			}
+		}
+
+		/// <summary>
+		/// The grid position of the tile under each active seeder reminder arrow (the arrow takes its tile's position).
+		/// </summary>
+		static void Arrows(StringBuilder sb)
+		{
+			sb.Append("ARROWS");
+			SeederReminderLogic reminder = Object.FindObjectOfType<SeederReminderLogic>();
+			Tile[][] tiles = TileLogic.instance != null ? TileLogic.instance.tiles : null;
+			int count = 0;
+			if (reminder != null && tiles != null)
+			{
+				foreach (GameObject arrow in reminder.arrows)
+				{
+					if (!arrow.activeInHierarchy)
+					{
+						continue;
+					}
+					for (int i = 0; i < tiles.Length; i++)
+					{
+						for (int j = 0; tiles[i] != null && j < tiles[i].Length; j++)
+						{
+							if (tiles[i][j] != null && tiles[i][j].transform.position == arrow.transform.position)
+							{
+								sb.Append(' ').Append(i).Append(',').Append(j);
+								count++;
+							}
+						}
+					}
+				}
+			}
+			sb.Append(count == 0 ? " none\n" : "\n");
 		}
 
 		static void Units(StringBuilder sb)
