@@ -1,4 +1,5 @@
-// The Level scene's Canvas: every panel, text and button of shared/gaps/scene.md, wired to UILogic, and the UI's prefabs.
+// The Level scene's Canvas: every panel, text and button that the game's UI code refers to, wired to UILogic, and the
+// UI's prefabs.
 using System.Collections.Generic;
 using Base;
 using Game;

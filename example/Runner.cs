@@ -1,5 +1,5 @@
 // The host's command runner: starts the game on the engine stand-in and plays it one command at a time
-// (wait, click, tap, key, hold, drag, wheel, pinch, show, quit), as shared/host.md describes.
+// (wait, click, tap, key, hold, drag, wheel, pinch, show, quit), as the README describes.
 using System;
 using System.Globalization;
 using System.IO;

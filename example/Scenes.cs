@@ -8,7 +8,7 @@ namespace Host
 {
 	/// <summary>
 	/// Scene builders. EngineHost.LoadScene runs a builder and then wakes its objects root by root in creation order,
-	/// so the Level's roots are made in the order their Awakes need (shared/gaps/scene.md section 2).
+	/// so the Level's roots are made in the order their Awakes need.
 	/// </summary>
 	public static class Scenes
 	{
@@ -109,7 +109,6 @@ namespace Host
 			cameraLogic.followX = false;
 			cameraLogic.followY = false;
 			cameraLogic.players = new BasePlayer2D[0];
-			cameraLogic.dragTolerance = 10f;
 
 			ColorLogic colorLogic = SceneKit.Node("Colors", null).AddComponent<ColorLogic>();
 			colorLogic.oneColor = false;

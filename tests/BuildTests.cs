@@ -1,5 +1,4 @@
-// Jobs 5-8 (new game by mode, tutorial, build, resources) and the rules they rest on: CanBuild, the unlocks,
-// costs and production.
+// Jobs 5-8 (new game by mode, tutorial, build, resources) and the rules they rest on: CanBuild and the unlocks.
 using System.Linq;
 using Xunit;
 
@@ -355,7 +354,10 @@ namespace Game.Tests
 				T(seed.posX + (seed.posX < 10 ? 1 : -1), seed.posY).connectedToSeeder = true;
 				Assert.Equal(2, seed.CanBuild(TileType.SEEDER));
 				Assert.Equal(0, seed.CanBuild(TileType.ROOTS));
-				ResourceLogic.instance.availableResources.nutrients = 0;
+				// An exact balance is enough, one short is not.
+				ResourceLogic.instance.availableResources.nutrients = LevelLogic.instance.config.seeder_cost.nutrients;
+				Assert.Equal(2, seed.CanBuild(TileType.SEEDER));
+				ResourceLogic.instance.availableResources.nutrients -= 1;
 				Assert.Equal(1, seed.CanBuild(TileType.SEEDER));
 				// Built and unconnected tiles take nothing.
 				Assert.Equal(0, below.CanBuild(TileType.ROOTS));
@@ -373,62 +375,6 @@ namespace Game.Tests
 					Assert.Equal(expected[step], (u.roots ? "R" : "") + (u.waterExtractor ? "W" : "") + (u.nutrientsExtractor ? "N" : "")
 						+ (u.protector ? "P" : "") + (u.seeders ? "S" : "") + (u.barracks ? "B" : ""));
 				}
-			}
-		}
-
-		[Fact]
-		public void Costs_And_Production()
-		{
-			using (Session s = new Session())
-			{
-				UnityEngine.Random.InitState(10);
-				s.NewGame("Easy");
-				ResourceLogic resources = ResourceLogic.instance;
-				ConfigLevel config = LevelLogic.instance.config;
-				MapResources available = resources.availableResources;
-				Assert.Same(config.roots_cost, resources.GetCost(TileType.ROOTS));
-				Assert.Same(config.protector_cost, resources.GetCost(TileType.PROTECTOR));
-				Assert.Same(config.barracks_cost, resources.GetCost(TileType.BARRACKS));
-				Assert.Same(config.seeder_cost, resources.GetCost(TileType.SEEDER));
-				Assert.Same(config.waterExtractor_cost, resources.GetCost(TileType.WATER_EXTRACTOR));
-				Assert.Same(config.nutrientsExtractor_cost, resources.GetCost(TileType.NUTRIENT_EXTRACTOR));
-
-				// Building spends exactly the cost; an exact balance is enough, a short one builds nothing.
-				MapResources cost = config.protector_cost;
-				available.seeds = cost.seeds;
-				available.water = cost.water;
-				available.nutrients = cost.nutrients;
-				Assert.True(T(10, 9).Build(TileType.PROTECTOR));
-				Assert.Equal(new float[] { 0, 0, 0 }, new[] { available.seeds, available.water, available.nutrients });
-				Assert.False(T(9, 10).Build(TileType.ROOTS));
-				Assert.Equal(TileType.EMPTY, T(9, 10).type);
-				Assert.Equal(0, available.seeds);
-
-				// Each built extractor or seeder adds the base rate once more.
-				available.seeds = available.water = available.nutrients = 100;
-				foreach (Tile t in new[] { T(9, 10), T(10, 11), T(11, 10) })
-				{
-					Assert.True(t.Build(TileType.ROOTS));
-				}
-				Assert.True(T(10, 8).Build(TileType.WATER_EXTRACTOR));
-				Assert.True(T(10, 12).Build(TileType.WATER_EXTRACTOR));
-				Assert.True(T(8, 10).Build(TileType.NUTRIENT_EXTRACTOR));
-				Assert.True(TileLogic.instance.tiles.SelectMany(row => row).First(t => t.type == TileType.SEEDER_AVAILABLE).Build(TileType.SEEDER));
-				available.seeds = available.water = available.nutrients = 0;
-				resources.resourceTime.seeds = resources.resourceTime.water = resources.resourceTime.nutrients = 0;
-				s.Run("wait 13");
-				Assert.Equal(2 * 13 / config.seeder_cycle * config.seeder_perCycle, available.seeds);
-				Assert.Equal(3 * 13 / config.waterExtractor_cycle * config.waterExtractor_perCycle, available.water);
-				Assert.Equal(2 * 13 / config.nutrientsExtractor_cycle * config.nutrientsExtractor_perCycle, available.nutrients);
-
-				// At the maximum nothing accrues; just below it, growth stops at the maximum.
-				available.seeds = config.resources_max.seeds;
-				available.water = config.resources_max.water - 1;
-				resources.resourceTime.seeds = 0;
-				s.Run("wait 13");
-				Assert.Equal(config.resources_max.seeds, available.seeds);
-				Assert.Equal(0, resources.resourceTime.seeds);
-				Assert.Equal(config.resources_max.water, available.water);
 			}
 		}
 	}

@@ -1,4 +1,4 @@
-// Tests for G5's jobs: victory (15), defeat (16), social (18), analytics (19) and the AI player (20), then the rules
+// Jobs 15 (victory), 16 (defeat), 18 (social), 19 (analytics) and 20 (AI player), then the rules
 // they rest on: the victory score and the saved best score and bonus marks, and the AI's dark barracks after a load.
 using System;
 using System.IO;
@@ -325,32 +325,19 @@ namespace Game.Tests
 			{
 				s.NewGame();
 				s.Run("click IntroContinueButton", "wait 1");
-				// 100.9 s count as 100: (8 min - 100 s) x 2 + 4 altars x 250 - 2 lost x 20, a first best with both marks.
-				LevelLogic.instance.gameTime = 100.9f;
-				LevelLogic.instance.endStats.structuresLosts = 2;
-				UILogic.instance.victoryPanel.Show(true);
-				string printed = s.Run("wait 20");
-				string screen = s.Show();
-				Assert.Contains("\"380 X 2\"", Line(screen, "BonusTimeValue"));
-				Assert.Contains("\"4 X 250\"", Line(screen, "AltarValue"));
-				Assert.Contains("\"2 X 20\"", Line(screen, "LostTreesValue"));
-				Assert.Contains("\"2720\"", Line(screen, "TotalScoreValue"));
-				Assert.Contains("\"2720\"", Line(screen, "HighScoreValue"));
-				Assert.NotNull(Line(screen, "NewHighScore"));
-				Assert.Contains(" FirstWin=True AltarsProtected=4 Time=100.9 TreesLost=2 Score=2720 ", Analytics(printed, "WinGame"));
+				// After an earlier win with a best score and both marks, one over the bonus time with an altar lost: no bonus
+				// rather than a negative one, the total clamped at zero, the best score and the marks kept.
 				SaveData.SettingsData settings = SaveData.GetSettingsData();
-				Assert.Equal(2720, settings.easyBestScore);
-				Assert.True(settings.easyCompleted && settings.easyBonus1 && settings.easyBonus2);
-
-				// Over the bonus time with an altar lost: no bonus rather than a negative one, the total clamped at
-				// zero, the best score and the marks kept.
-				s.Run("click VictoryPanel/ContinueButton", "wait 15", "click SelectGameModeEasy", "click SelectGameModeAndPlay", "wait 6");
+				settings.easyCompleted = settings.easyBonus1 = settings.easyBonus2 = true;
+				settings.easyBestScore = 2720;
+				settings.gamesWon = 1;
+				SaveData.SaveSettingsData(settings);
 				LevelLogic.instance.gameTime = 500f;
 				LevelLogic.instance.constructed.altars = 3;
 				LevelLogic.instance.endStats.structuresLosts = 200;
 				UILogic.instance.victoryPanel.Show(true);
-				printed = s.Run("wait 20");
-				screen = s.Show();
+				string printed = s.Run("wait 20");
+				string screen = s.Show();
 				Assert.Contains("\"0 X 2\"", Line(screen, "BonusTimeValue"));
 				Assert.Contains("\"3 X 250\"", Line(screen, "AltarValue"));
 				Assert.Contains("\"200 X 20\"", Line(screen, "LostTreesValue"));

@@ -1,4 +1,4 @@
-// Menu group: jobs 1 (start), 2 (language), 3 (sound setting), 4 (controls and exit) and 21 (editor keys), then the
+// Jobs 1 (start), 2 (language), 3 (sound setting), 4 (controls and exit) and 21 (editor keys), then the
 // rules they rest on: the settings round trip through PlayerPrefs and TextLogic's language switching of every label.
 using System;
 using System.IO;

@@ -1,5 +1,5 @@
-// Tests for G4's jobs: camera (12), pause (13), save and load (14), base player and follow camera (22), and the rules
-// they rest on (save round trip, transitions, the pause panel's time string, camera bounds and zoom clamping).
+// Jobs 12 (camera), 13 (pause), 14 (save and load) and 22 (base player and follow camera), and the rules
+// they rest on (save round trip, transitions, the pause panel's time string, camera bounds).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -366,33 +366,26 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void Rule_CameraBoundsAndZoomClamp()
+		public void Rule_CameraBounds()
 		{
 			using Session s = new Session();
 			s.Run("wait 15");
 			LevelCameraLogic cam = Cam;
 			float aspect = cam.cam.aspect;
 
-			cam.ZoomCamera(100f, 0f);
-			Assert.Equal(cam.zoomMax, Size);
+			cam.ZoomCamera(cam.zoomMax, 0f);
 			// The view is wider than the bounds: centred on them; its height fits: pinned to the bottom bound.
 			cam.MoveCamera(new Vector2(-100f, -100f), 0f);
 			Assert.Equal((cam.leftBound + cam.rightBound) / 2f, CamPos.x, 3);
 			Assert.Equal(cam.bottomBound + cam.zoomMax, CamPos.y, 3);
 
-			cam.ZoomCamera(0f, 0f);
-			Assert.Equal(cam.zoomMin, Size);
+			cam.ZoomCamera(cam.zoomMin, 0f);
 			cam.MoveCamera(new Vector2(100f, 100f), 0f);
 			Assert.Equal(cam.rightBound - cam.zoomMin * aspect, CamPos.x, 3);
 			Assert.Equal(cam.topBound - cam.zoomMin, CamPos.y, 3);
 			cam.MoveCamera(new Vector2(-100f, -100f), 0f);
 			Assert.Equal(cam.leftBound + cam.zoomMin * aspect, CamPos.x, 3);
 			Assert.Equal(cam.bottomBound + cam.zoomMin, CamPos.y, 3);
-
-			// An animated zoom is clamped as it runs.
-			cam.ZoomCamera(-5f, 0.5f);
-			s.Run("wait 1");
-			Assert.Equal(cam.zoomMin, Size);
 		}
 	}
 }

@@ -11,9 +11,8 @@ namespace Base
 	public class BaseFillBar2D : MonoBehaviour
 	{
 		/// <summary>
-		/// The object scaled along x. When empty, the object of fillSprite or fillImage is used.
+		/// The fill is drawn by one of these; its object is the one scaled along x.
 		/// </summary>
-		public Transform fill;
 		public SpriteRenderer fillSprite;
 		public Image fillImage;
 
@@ -59,9 +58,6 @@ namespace Base
 
 		Transform FillTransform()
 		{
-			if(fill != null)
-				return fill;
-
 			if(fillSprite != null)
 				return fillSprite.transform;
 

@@ -47,8 +47,8 @@ namespace Game{
 									// tiles.
 									if (TileLogic.instance.tiles[i][j].type == TileType.SEEDER_AVAILABLE){
 										// Sorting order is the tile order plus 3, so the arrow
-										// draws above its tile. The arrow is still inactive here.
-										arrows[cont].GetComponentInChildren<SpriteRenderer>(true).sortingOrder = TileLogic.instance.tiles[i][j].order + 3;
+										// draws above its tile.
+										arrows[cont].GetComponentInChildren<SpriteRenderer>().sortingOrder = TileLogic.instance.tiles[i][j].order + 3;
 										arrows[cont].transform.position = TileLogic.instance.tiles[i][j].transform.position;
 										arrows[cont].ChangeColor2DAlpha(1f, false);
 										arrows[cont].TransitionIn();

@@ -1,35 +1,25 @@
 // Stand-in for the Unity engine (UnityEngine.Animator, UnityEngine.RuntimeAnimatorController): animation parameters
-// are kept as data; no animation plays.
-using System.Collections.Generic;
-
+// are not kept; no animation plays.
 namespace UnityEngine
 {
 	/// <summary>
-	/// An animation controller by name only. The host makes them with new RuntimeAnimatorController(name) or
-	/// RuntimeAnimatorController.Create(name).
+	/// An animation controller by name only. The host makes them with RuntimeAnimatorController.Create(name).
 	/// </summary>
 	public class RuntimeAnimatorController : Object
 	{
-		public RuntimeAnimatorController(string name)
-		{
-			this.name = name;
-		}
-
 		public static RuntimeAnimatorController Create(string name)
 		{
-			return new RuntimeAnimatorController(name);
+			return new RuntimeAnimatorController { name = name };
 		}
 	}
 
 	/// <summary>
-	/// Parameters are kept while the animator runs (a trigger as 1); there is no state machine.
+	/// Setting a parameter does nothing: nothing reads them back and there is no state machine.
 	/// </summary>
 	public class Animator : Behaviour
 	{
 		[SerializeField]
 		RuntimeAnimatorController controller;
-
-		readonly Dictionary<string, int> parameters = new Dictionary<string, int>();
 
 		public RuntimeAnimatorController runtimeAnimatorController
 		{
@@ -47,15 +37,10 @@ namespace UnityEngine
 
 		public void SetInteger(string name, int value)
 		{
-			if (isInitialized)
-			{
-				parameters[name] = value;
-			}
 		}
 
 		public void SetTrigger(string name)
 		{
-			SetInteger(name, 1);
 		}
 	}
 }

@@ -1,7 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Application, UnityEngine.RuntimePlatform): platform facts the host may set.
-using System;
-using System.IO;
-
 namespace UnityEngine
 {
 	public enum RuntimePlatform
@@ -15,8 +12,6 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		static string dataPath;
-
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 
 		public static bool isEditor { get; set; }
@@ -32,24 +27,8 @@ namespace UnityEngine
 			get { return false; }
 		}
 
-		// Where PlayerPrefs.json and the game's save files live; by default ~/.sage-game.
-		public static string persistentDataPath
-		{
-			get
-			{
-				if (dataPath == null)
-				{
-					string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
-					if (string.IsNullOrEmpty(home))
-					{
-						home = Path.GetTempPath();
-					}
-					dataPath = Path.Combine(home, ".sage-game");
-				}
-				return dataPath;
-			}
-			set { dataPath = value; }
-		}
+		// Where PlayerPrefs.json and the game's save files live; the host sets it.
+		public static string persistentDataPath { get; set; }
 
 		public static int targetFrameRate { get; set; } = -1;
 

@@ -202,9 +202,13 @@ namespace UnityEngine
 			return GetComponentInChildren<T>(false);
 		}
 
+		/// <summary>
+		/// The object itself is always searched, active or not; its children only while active, unless includeInactive.
+		/// </summary>
 		public T GetComponentInChildren<T>(bool includeInactive)
 		{
-			return FindInChildren<T>(this, includeInactive);
+			T own = GetComponent<T>();
+			return own != null ? own : FindInChildren<T>(this, includeInactive);
 		}
 
 		static T FindInChildren<T>(GameObject go, bool includeInactive)
