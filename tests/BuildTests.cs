@@ -20,14 +20,6 @@ namespace Game.Tests
 				(l.Contains("/" + name + " ") || l.EndsWith("/" + name)));
 		}
 
-		static void MarkWon(bool easy, bool normal)
-		{
-			SaveData.SettingsData settings = SaveData.GetSettingsData();
-			settings.easyCompleted = easy;
-			settings.normalCompleted = normal;
-			SaveData.SaveSettingsData(settings);
-		}
-
 		/// <summary>
 		/// Taps the tile and clicks the structure twice (select, then build).
 		/// </summary>
@@ -86,7 +78,7 @@ namespace Game.Tests
 				Assert.Equal(TileType.SAGE, T(10, 10).type);
 
 				// A loaded game asks too; once Normal has been won, Hard shows its objectives and can be played.
-				MarkWon(false, true);
+				Session.MarkWon(false, true);
 				s.Start();
 				screen = s.Run("wait 15", "click ConfirmNewGame", "wait 1", "show");
 				Assert.True(LevelLogic.instance.loaded);
@@ -190,7 +182,7 @@ namespace Game.Tests
 				Assert.Null(Line(screen, "TutorialPanel/"));
 
 				// A player who has won before may skip: HideTutorial on the intro jumps to step 7 and unlocks.
-				MarkWon(true, false);
+				Session.MarkWon(true, false);
 				screen = s.Run("click PauseButton", "click SaveQuitButton", "click ConfirmNewGame", "click Confirm:true",
 					"click SelectGameModeEasy", "click SelectGameModeAndPlay", "wait 10", "show");
 				unlocked = LevelLogic.instance.unlockedStructures;
@@ -212,7 +204,7 @@ namespace Game.Tests
 			{
 				UnityEngine.Random.InitState(7);
 				s.Run("wait 15", "click SelectLanguage:en");
-				MarkWon(true, false);
+				Session.MarkWon(true, false);
 				s.Run("click ConfirmNewGame", "click SelectGameModeEasy", "click SelectGameModeAndPlay", "wait 5", "click HideTutorial", "wait 1");
 				BuildMenu menu = UILogic.instance.buildMenu;
 

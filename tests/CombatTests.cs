@@ -47,9 +47,7 @@ namespace Game.Tests
 			s.Run("wait 15", "click SelectLanguage:en");
 			if (mode == "Hard")
 			{
-				SaveData.SettingsData settings = SaveData.GetSettingsData();
-				settings.normalCompleted = true;
-				SaveData.SaveSettingsData(settings);
+				Session.MarkWon(false, true);
 			}
 			s.Run("click ConfirmNewGame", "click SelectGameMode" + mode, "click SelectGameModeAndPlay", "wait 5", "click IntroContinueButton", "wait 1");
 			Build(s, 10, 9, "ROOTS");

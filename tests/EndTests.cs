@@ -81,9 +81,7 @@ namespace Game.Tests
 			s.Run("wait 15", "click SelectLanguage:en");
 			if (mode == "Hard")
 			{
-				SaveData.SettingsData settings = SaveData.GetSettingsData();
-				settings.normalCompleted = true;
-				SaveData.SaveSettingsData(settings);
+				Session.MarkWon(false, true);
 			}
 			printed = s.Run("click ConfirmNewGame", "click SelectGameMode" + mode, "click SelectGameModeAndPlay", "wait 1");
 			return s;

@@ -70,6 +70,17 @@ namespace Game.Tests
 				"click SelectGameModeAndPlay", "wait 5");
 		}
 
+		/// <summary>
+		/// Saves the settings as if Easy and Normal had (or had not) been won before.
+		/// </summary>
+		public static void MarkWon(bool easy, bool normal)
+		{
+			SaveData.SettingsData settings = SaveData.GetSettingsData();
+			settings.easyCompleted = easy;
+			settings.normalCompleted = normal;
+			SaveData.SaveSettingsData(settings);
+		}
+
 		public void Dispose()
 		{
 			Console.SetOut(console);
