@@ -233,6 +233,7 @@ namespace Game {
             {
                 Debug.Log("Error saving UnitsData");
                 Debug.Log(e.Message);
+                throw;
             }
         }
 
@@ -329,6 +330,7 @@ namespace Game {
             {
                 Debug.Log("Error saving TilesData");
                 Debug.Log(e.Message);
+                throw;
             }
         }
 
@@ -430,6 +432,7 @@ namespace Game {
             {
                 Debug.Log("Error saving LevelData");
                 Debug.Log(e.Message);
+                throw;
             }
         }
 

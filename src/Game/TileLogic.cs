@@ -71,7 +71,7 @@ namespace Game {
 
 			if (tiles != null) {
 				for (int i = 0; i < tiles.Length; i++) {
-					for (int j = 0; j < tiles[i].Length; j++) {
+					for (int j = 0; tiles[i] != null && j < tiles[i].Length; j++) {
 						Destroy(tiles[i][j].gameObject);
 					}
 				}
