@@ -271,6 +271,16 @@ namespace Game.Tests
 			Assert.Equal(10f, camObject.transform.position.x, 1);
 			Assert.Equal(4f, camObject.transform.position.y, 1);
 			Assert.Equal(3f, cam.orthographicSize, 1);
+
+			// A timed move and zoom end, and the following takes over again.
+			follow.canMove = true;
+			follow.canZoom = true;
+			follow.MoveCamera(new Vector2(-20f, -20f), 1f);
+			follow.ZoomCamera(8f, 1f);
+			EngineHost.Advance(8f);
+			Assert.Equal(10f, camObject.transform.position.x, 1);
+			Assert.Equal(4f, camObject.transform.position.y, 1);
+			Assert.Equal(3f, cam.orthographicSize, 1);
 		}
 
 		[Fact]
@@ -298,6 +308,9 @@ namespace Game.Tests
 			Assert.Equal(state.gameTime, back.gameTime);
 			Assert.Equal(state.step, back.step);
 			Assert.Equal(state.color, back.color);
+			// The palette's blend ends at the saved preset, for the tiles as for the background.
+			Assert.NotEqual(1, back.color);
+			Assert.Equal(Host.GameData.LoadColors(back.color).grassColor.g, ColorLogic.instance.configColor.grassColor.g, 3);
 			Assert.Equal(state.markers, back.markers);
 			Assert.Equal(units, back.units);
 			Assert.Equal(state.tiles, back.tiles);

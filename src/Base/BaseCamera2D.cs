@@ -211,11 +211,12 @@ namespace Base
 			{
 				moveTime += useScaledTime ? Time.deltaTime : Time.unscaledDeltaTime;
 				
-				// Snapping to the target on overshoot keeps the last frame from passing it. The
-				// flag stays set, so the camera keeps being placed at the target.
+				// Snapping to the target on overshoot keeps the last frame from passing it; the move
+				// then ends.
 				if(moveTime >= moveTotalTime)
 				{
 					this.gameObject.ChangePosXY(targetCameraPos);
+					moveCamera = false;
 				}
 				else
 				{
@@ -234,6 +235,7 @@ namespace Base
 				if(zoomTime >= zoomTotalTime)
 				{
 					cam.orthographicSize = targetCameraZoom;
+					zoomCamera = false;
 				}
 				else
 				{

@@ -33,6 +33,7 @@ namespace Game
         [HideInInspector]
         public bool changed;
         private bool updatingColors;
+        private bool tilesBehind;
         private float time;
         private int changeTime;
         private bool first = true;
@@ -188,7 +189,7 @@ namespace Game
                     }
                 }
 
-                if (time < changeTime)
+                if (time < changeTime || tilesBehind)
                 {
                     time += Time.deltaTime;
 
@@ -204,7 +205,9 @@ namespace Game
                     Camera.main.backgroundColor = configColor.backgroundColor;
 
                     // The background follows every frame, but tile colours only change when the
-                    // previous tile refresh has finished, so tiles can lag behind.
+                    // previous tile refresh has finished, so tiles can lag behind; a last step
+                    // skipped that way is taken on a later frame.
+                    tilesBehind = updatingColors;
                     if (!updatingColors)
                     {
                         configColor.desertColor = Color.Lerp(departColor.desertColor, destinationColor.desertColor, lerpFactor);
