@@ -184,6 +184,14 @@ namespace Game.Tests
 				Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<DarkTrail>());
 				Assert.Same(dark, UILogic.instance.notificationPanel.enemyMarkers[0].tile);
 				Assert.Contains("EnemyMarker(Clone)/Count \"1\"", screen);
+				// Just beyond both view edges, diagonally, it still shows.
+				Camera cam = Camera.main;
+				UILogic.instance.cameraLogic.ZoomCamera(UILogic.instance.cameraLogic.zoomMin, 0f);
+				Vector3 d = dark.transform.position, centre = TileLogic.instance.centerTile.transform.position;
+				Vector2 to = new Vector2(d.x - (d.x >= centre.x ? 1 : -1) * (cam.orthographicSize * cam.aspect + 0.5f), d.y - (d.y >= centre.y ? 1 : -1) * (cam.orthographicSize + 0.5f));
+				UILogic.instance.cameraLogic.MoveCamera(to, 0f);
+				Assert.Equal(to, (Vector2)cam.transform.position);
+				Assert.Contains("EnemyMarker(Clone)/Count \"1\"", s.Run("wait 0.1", "show"));
 				// The tutorial is at step 5: no warning yet.
 				Assert.DoesNotContain("WarningPanel", screen);
 

@@ -47,9 +47,9 @@ namespace Game {
 					float scale = notificationPanelRect.height / 2.0f / cam.orthographicSize;
 					Vector2 mul = new Vector2(aPos.x * scale, aPos.y * scale);
 					float angle = Mathf.Atan2(tPos.y, tPos.x);
-					// Offset scaled into panel space; the abs values times cos and sin keep the
-					// sign of tPos.
-					Vector2 arrowPos = new Vector2(mul.x * Mathf.Cos(angle), mul.y * Mathf.Sin(angle));
+					// Offset scaled into panel space; the signs of cos and sin give it the sign of
+					// tPos.
+					Vector2 arrowPos = new Vector2(mul.x * Mathf.Sign(Mathf.Cos(angle)), mul.y * Mathf.Sign(Mathf.Sin(angle)));
 
 					bool inRect = true;
 					if (arrowPos.x > notificationPanelRect.width / 2.0f - rtrans.rect.width / 2.0f) {

@@ -65,9 +65,8 @@ namespace Game
 
                 float angle = Mathf.Atan2(differenceVector.y, differenceVector.x);
 
-                // Since abs times cos keeps the sign of cos, each component keeps the sign of the
-                // offset.
-                Vector2 dir = new Vector2(absDiffScreen.x * Mathf.Cos(angle), absDiffScreen.y * Mathf.Sin(angle));
+                // The signs of cos and sin give each component the sign of the offset.
+                Vector2 dir = new Vector2(absDiffScreen.x * Mathf.Sign(Mathf.Cos(angle)), absDiffScreen.y * Mathf.Sign(Mathf.Sin(angle)));
 
                 bool active = true;
 

@@ -27,6 +27,11 @@ namespace UnityEngine
 			return (float)Math.Cos(f);
 		}
 
+		public static float Sign(float f)
+		{
+			return f >= 0f ? 1f : -1f;
+		}
+
 		public static float Atan2(float y, float x)
 		{
 			return (float)Math.Atan2(y, x);
