@@ -137,8 +137,8 @@ public class Protector
 
     /// <summary>
     /// Returns the given tile if it is an active road in the road network. Otherwise it scans the
-    /// offsets -1 and 0 on each axis, which is four cells, and returns the last cell checked even
-    /// when that cell is not valid.
+    /// offsets -1 to 1 on each axis, which is nine cells, and returns the first valid one, or the
+    /// given tile when none is valid.
     /// </summary>
     private ArrayPosition GetValidPositionOrigin(ArrayPosition position)
     {
@@ -151,9 +151,9 @@ public class Protector
        
         if (!(tile.gameObject.activeSelf && tile.type == TileType.EMPTY && tile.inRoad))
          {
-            for(int i = -amount; i < amount; i++)
+            for(int i = -amount; i <= amount; i++)
             {
-                for (int j= -amount; j < amount; j++) {
+                for (int j= -amount; j <= amount; j++) {
                     newPosition.i = position.i + i;
                     newPosition.j = position.j + j;
                     tile = TileLogic.instance.tiles[newPosition.i][newPosition.j];
@@ -164,7 +164,7 @@ public class Protector
                 }
             }
         }
-        return newPosition;
+        return position;
     }
 
     /// <summary>

@@ -1,5 +1,6 @@
 // Jobs 15 (victory), 16 (defeat), 18 (social), 19 (analytics) and 20 (AI player), then the rules
-// they rest on: the victory score and the saved best score and bonus marks, and the AI's dark barracks after a load.
+// they rest on: the victory score and the saved best score and bonus marks, the AI's dark barracks after a load and
+// its protector spot.
 using System;
 using System.IO;
 using System.Linq;
@@ -377,6 +378,32 @@ namespace Game.Tests
 				s.Run("wait 15", "click ContinueButton");
 				Assert.Equal(standingAt, LevelLogic.instance.ai.darkBarracksTiles.Select(d => d.parentTile.posX * 100 + d.parentTile.posY));
 				PlayToVictory(s);
+			}
+		}
+
+		[Fact]
+		public void Rule_AiProtectorSpot()
+		{
+			using (Session s = new Session())
+			{
+				s.NewGame();
+				// Around a corner's preset spot only the cell one further out is an open road: the protector takes it.
+				int d = LevelLogic.instance.config.altar_distanceFromCorner - 1;
+				for (int i = d - 1; i <= d + 1; i++)
+				{
+					for (int j = d - 1; j <= d + 1; j++)
+					{
+						TileLogic.instance.GetTile(i, j).inRoad = false;
+					}
+				}
+				Tile open = TileLogic.instance.GetTile(d + 1, d);
+				open.gameObject.SetActive(true);
+				open.type = TileType.EMPTY;
+				open.inRoad = true;
+				DarkBarracks db = TileLogic.instance.GetTile(0, 0).gameObject.AddComponent<DarkBarracks>();
+				db.parentTile = TileLogic.instance.GetTile(0, 0);
+				ArrayPosition spot = new global::Protector(db).ActualPosition;
+				Assert.Equal((d + 1, d), (spot.i, spot.j));
 			}
 		}
 	}
