@@ -144,9 +144,9 @@ namespace Game
 
             // Each resource kind keeps its own quadrant sequence, so water, nutrients and seeds
             // spread across quadrants independently.
-            BaseRandomer durationRandomer = new BaseRandomer (4);
+            BaseRandomer seedsRandomer = new BaseRandomer (4);
             BaseRandomer waterRandomer = new BaseRandomer (4);
-            BaseRandomer nutriensRandomer = new BaseRandomer (4);
+            BaseRandomer nutrientsRandomer = new BaseRandomer (4);
             TileInfo tile = null;
             int q;
 
@@ -156,12 +156,12 @@ namespace Game
             for (int i = 0; i < LevelLogic.instance.config.tiles_ringsResources.Count; i++) {
                 int waterCount = Mathf.RoundToInt (LevelLogic.instance.config.tiles_ringsResources [i].resources.water);
 
-                int nutriendsCount = Mathf.RoundToInt (LevelLogic.instance.config.tiles_ringsResources [i].resources.nutrients);
+                int nutrientsCount = Mathf.RoundToInt (LevelLogic.instance.config.tiles_ringsResources [i].resources.nutrients);
 
 
                 // Water and nutrients alternate within a ring so each placement can satisfy the
                 // other's required neighbour within three tiles.
-                while (waterCount + nutriendsCount > 0) {
+                while (waterCount + nutrientsCount > 0) {
 
                     if (waterCount > 0) {
 
@@ -186,9 +186,9 @@ namespace Game
 
 
                     }
-					if (nutriendsCount > 0) {
+					if (nutrientsCount > 0) {
 
-						q = nutriensRandomer.GetOrderedDivision ();
+						q = nutrientsRandomer.GetOrderedDivision ();
 						tile = this.FindAdequateTile (TileType.NUTRIENT_AVAILABLE, q, i);
 						if (tile != null) {
 							this.ChangeTile (tile, TileType.NUTRIENT_AVAILABLE);
@@ -196,7 +196,7 @@ namespace Game
 							this.failed = true;
 							yield break;
 						}
-						nutriendsCount--;
+						nutrientsCount--;
 						yield return new WaitForSeconds (0.00001f);
 					}
 
@@ -214,7 +214,7 @@ namespace Game
                     if (seedsCount > 0) {
 
 
-                        q = durationRandomer.GetOrderedDivision ();
+                        q = seedsRandomer.GetOrderedDivision ();
 
 
 

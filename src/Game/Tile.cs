@@ -457,7 +457,7 @@ namespace Game
 		}
 
 
-		#region Transization Out
+		#region Transform Out
 
 		private void StartTransformOut (bool immediate)
 		{
@@ -499,7 +499,7 @@ namespace Game
 
 		#endregion
 
-		#region Transization In
+		#region Transform In
 
 		private void StartTransformIn (bool immediate)
 		{

@@ -53,7 +53,7 @@ namespace Game {
 
 			// Sentinel tile kept inactive; FindPathInRoad stores it in nextTileTo to cache "no
 			// route" and tell it apart from null, "not searched".
-			impossible = ((GameObject)Instantiate(prefabTile)).GetComponent<Tile>();
+			impossible = Instantiate(prefabTile).GetComponent<Tile>();
 			impossible.gameObject.transform.parent = gameObject.transform;
 			impossible.gameObject.SetActive(false);
 
@@ -101,12 +101,12 @@ namespace Game {
 			tiles = new Tile[tilesX][];
 
 			float tileMapOffsetX = UILogic.instance.config.tileSizeX / 2.0f;
-			float tileMapOffsetY = ((float)tilesY) * UILogic.instance.config.tileSizeY / 2.0f;
+			float tileMapOffsetY = tilesY * UILogic.instance.config.tileSizeY / 2.0f;
 
 			for (int i = 0; i < tilesX; i++) {
 				tiles[i] = new Tile[tilesY];
 				for (int j = 0; j < tilesY; j++) {
-					Tile t = ((GameObject)Instantiate(prefabTile)).GetComponent<Tile>();
+					Tile t = Instantiate(prefabTile).GetComponent<Tile>();
 					tiles[i][j] = t;
 
 					float px = tileMapOffsetX + (UILogic.instance.config.tileXStartOffset * j + i * UILogic.instance.config.tileXStepOffset);
@@ -192,7 +192,7 @@ namespace Game {
 				// Markers are created first so the dark barracks loop below can link to them by
 				// id.
 				foreach (EnemyMarkerData data in levelData.enemyMarkerData) {
-					marker = ((GameObject)Instantiate(UILogic.instance.notificationPanel.enemyMarkerPrefab)).GetComponent<EnemyMarker>();
+					marker = Instantiate(UILogic.instance.notificationPanel.enemyMarkerPrefab).GetComponent<EnemyMarker>();
 					UILogic.instance.notificationPanel.AddEnemyMarker(marker);
 					marker.SetTarget(data.id, GetTile(data.tilePosX, data.tilePosY), data.count);
 				}
@@ -298,16 +298,16 @@ namespace Game {
 
 			UpdateTerrainsNow();
 
-			HideTileNotOnRoad(centerTile);
+			ShowTileIfOnRoad(centerTile);
 
 			// Runs until the ring reaches the farther half-size, so non-square maps are fully
 			// covered; 20x10 stops after distance 10.
 			do {
 				for (int i = -distance; i <= distance; i++) {
-					HideTileNotOnRoad(GetTile(centerTile.posX + i, centerTile.posY + distance));
-					HideTileNotOnRoad(GetTile(centerTile.posX + i, centerTile.posY - distance));
-					HideTileNotOnRoad(GetTile(centerTile.posX + distance, centerTile.posY + i));
-					HideTileNotOnRoad(GetTile(centerTile.posX - distance, centerTile.posY + i));
+					ShowTileIfOnRoad(GetTile(centerTile.posX + i, centerTile.posY + distance));
+					ShowTileIfOnRoad(GetTile(centerTile.posX + i, centerTile.posY - distance));
+					ShowTileIfOnRoad(GetTile(centerTile.posX + distance, centerTile.posY + i));
+					ShowTileIfOnRoad(GetTile(centerTile.posX - distance, centerTile.posY + i));
 				}
 				distance++;
 				yield return new WaitForSeconds(0.05f);
@@ -326,7 +326,7 @@ namespace Game {
 		/// Only shows tiles that are on the road and not yet shown, so calling it again for a tile
 		/// does nothing.
 		/// </summary>
-		void HideTileNotOnRoad(Tile tile) {
+		void ShowTileIfOnRoad(Tile tile) {
 			if (tile != null && tile.inRoad && !tile.gameObject.activeSelf) {
 				tile.UpdateColors();
 				tile.gameObject.SetActive(true);
@@ -368,16 +368,16 @@ namespace Game {
 		/// Flood fill over the four neighbours from the centre through Friendly tiles; altars stop
 		/// it.
 		/// </summary>
-		void FindConnected(int i, int j, List<Tile> tiles) {
+		void FindConnected(int i, int j, List<Tile> visited) {
 			Tile tile = GetTile(i, j);
 			// connectedToSeeder is cleared first by UpdateConnection, so each tile is visited
 			// once.
-			if (tile != null && !tiles.Contains(tile) && !tile.connectedToSeeder && tile.tag == "Friendly" && tile.type != TileType.ALTAR) {
+			if (tile != null && !visited.Contains(tile) && !tile.connectedToSeeder && tile.tag == "Friendly" && tile.type != TileType.ALTAR) {
 				tile.connectedToSeeder = true;
-				FindConnected(i - 1, j, CopyListAndAdd(tiles, tile));
-				FindConnected(i + 1, j, CopyListAndAdd(tiles, tile));
-				FindConnected(i, j - 1, CopyListAndAdd(tiles, tile));
-				FindConnected(i, j + 1, CopyListAndAdd(tiles, tile));
+				FindConnected(i - 1, j, CopyListAndAdd(visited, tile));
+				FindConnected(i + 1, j, CopyListAndAdd(visited, tile));
+				FindConnected(i, j - 1, CopyListAndAdd(visited, tile));
+				FindConnected(i, j + 1, CopyListAndAdd(visited, tile));
 			}
 		}
 
@@ -537,9 +537,7 @@ namespace Game {
 
 		void MakeRoad(Tile from) {
 			//trace => core => hub
-			List<Tile> trace = null;
-			
-			trace = FindPathToRoad(from, new List<Tile>());
+			List<Tile> trace = FindPathToRoad(from, new List<Tile>());
 
 			if (trace != null) {
 				for (int i = 0; i < trace.Count; i++) {
@@ -695,17 +693,17 @@ namespace Game {
 			}
 		}
 
-		public void InteractiveTiles(bool interecative) {
+		public void InteractiveTiles(bool interactive) {
 			if (tiles != null) {
 				for (int i = 0; i < tiles.Length; i++) {
 					if (tiles[i] != null) {
 						for (int j = 0; j < tiles[i].Length; j++) {
-							tiles[i][j].interactive = interecative;
+							tiles[i][j].interactive = interactive;
 						}
 					}
 				}
             }
-			backPlane.interactive = interecative;
+			backPlane.interactive = interactive;
         }
 
     }
