@@ -221,9 +221,9 @@ public class AI : Base.BaseMonoBehaviour
                         {
                             for (int k = 0; k < waterTiles.Count; k++)
                             {
-                                if ((float)Mathf.Sqrt(Mathf.Pow(i - waterTiles[k].i, 2) + Mathf.Pow(j - waterTiles[k].j, 2)) < distance)
+                                if (Mathf.Sqrt(Mathf.Pow(i - waterTiles[k].i, 2) + Mathf.Pow(j - waterTiles[k].j, 2)) < distance)
                                 {
-                                    distance = (float)Mathf.Sqrt(Mathf.Pow(i - waterTiles[k].i, 2) + Mathf.Pow(j - waterTiles[k].j, 2));
+                                    distance = Mathf.Sqrt(Mathf.Pow(i - waterTiles[k].i, 2) + Mathf.Pow(j - waterTiles[k].j, 2));
                                     i_j.i = i;
                                     i_j.j = j;
                                 }
@@ -282,9 +282,9 @@ public class AI : Base.BaseMonoBehaviour
                         {
                             for (int k = 0; k < nutrientTiles.Count; k++)
                             {
-                                if ((float)Mathf.Sqrt(Mathf.Pow(i - nutrientTiles[k].i, 2) + Mathf.Pow(j - nutrientTiles[k].j, 2)) < distance)
+                                if (Mathf.Sqrt(Mathf.Pow(i - nutrientTiles[k].i, 2) + Mathf.Pow(j - nutrientTiles[k].j, 2)) < distance)
                                 {
-                                    distance = (float)Mathf.Sqrt(Mathf.Pow(i - nutrientTiles[k].i, 2) + Mathf.Pow(j - nutrientTiles[k].j, 2));
+                                    distance = Mathf.Sqrt(Mathf.Pow(i - nutrientTiles[k].i, 2) + Mathf.Pow(j - nutrientTiles[k].j, 2));
                                     i_j.i = i;
                                     i_j.j = j;
                                 }
@@ -341,9 +341,9 @@ public class AI : Base.BaseMonoBehaviour
                         {
                             for (int k = 0; k < seedTiles.Count; k++)
                             {
-                                if ((float)Mathf.Sqrt(Mathf.Pow(i - seedTiles[k].i, 2) + Mathf.Pow(j - seedTiles[k].j, 2)) < distance)
+                                if (Mathf.Sqrt(Mathf.Pow(i - seedTiles[k].i, 2) + Mathf.Pow(j - seedTiles[k].j, 2)) < distance)
                                 {
-                                    distance = (float)Mathf.Sqrt(Mathf.Pow(i - seedTiles[k].i, 2) + Mathf.Pow(j - seedTiles[k].j, 2));
+                                    distance = Mathf.Sqrt(Mathf.Pow(i - seedTiles[k].i, 2) + Mathf.Pow(j - seedTiles[k].j, 2));
                                     i_j.i = i;
                                     i_j.j = j;
                                 }
@@ -417,9 +417,9 @@ public class AI : Base.BaseMonoBehaviour
 
                     if (tile.gameObject.activeSelf && tile.CanSelect() && tile.IsConnected(true) && tile.type == Game.TileType.EMPTY )
                     {
-                        if ((float)Mathf.Sqrt(Mathf.Pow(i - target.ActualPosition.i, 2) + Mathf.Pow(j - target.ActualPosition.j, 2)) < distance)
+                        if (Mathf.Sqrt(Mathf.Pow(i - target.ActualPosition.i, 2) + Mathf.Pow(j - target.ActualPosition.j, 2)) < distance)
                         {
-                            distance = (float)Mathf.Sqrt(Mathf.Pow(i - target.ActualPosition.i, 2) + Mathf.Pow(j - target.ActualPosition.j, 2));
+                            distance = Mathf.Sqrt(Mathf.Pow(i - target.ActualPosition.i, 2) + Mathf.Pow(j - target.ActualPosition.j, 2));
                             i_j.i = i;
                             i_j.j = j;
                         }

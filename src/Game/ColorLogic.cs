@@ -199,7 +199,7 @@ namespace Game
                         time = changeTime;
                     }
 
-                    float lerpFactor = (float)time / changeTime;
+                    float lerpFactor = time / changeTime;
 
                     configColor.backgroundColor = Color.Lerp(departColor.backgroundColor, destinationColor.backgroundColor, lerpFactor);
                     Camera.main.backgroundColor = configColor.backgroundColor;

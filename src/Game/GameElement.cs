@@ -39,7 +39,7 @@ namespace Game {
 			// death.
 			if(alive && health < maxHealth) {
 				if(healthBarObject == null) {
-					healthBarObject = ((GameObject)Instantiate(UILogic.instance.prefabHealthFillBar));
+					healthBarObject = Instantiate(UILogic.instance.prefabHealthFillBar);
 					healthBar = healthBarObject.GetComponentInChildren<BaseFillBar2D>();
 					healthBar.SetParent(gameObject);
 					if(isHeavy) {
@@ -66,7 +66,7 @@ namespace Game {
 		public void UpdateProgressBar() {
 			if(alive && hasProgress) {
 				if(progressBarObject == null) {
-					progressBarObject = ((GameObject)Instantiate(UILogic.instance.prefabProgressFillBar));
+					progressBarObject = Instantiate(UILogic.instance.prefabProgressFillBar);
 					progressBar = progressBarObject.GetComponentInChildren<BaseFillBar2D>();
 					progressBar.SetParent(gameObject);
 					progressBarObject.transform.localPosition = new Vector3(0, UILogic.instance.config.progressBarOffset, 0);

@@ -338,7 +338,7 @@ namespace Game {
 			DarkBarracks darkBarracks = TileLogic.instance.GenerateDarkBarracksTile();
 			ai.darkBarracksTiles.Add(darkBarracks);
 
-			var enemyMarker = ((GameObject)Instantiate(UILogic.instance.notificationPanel.enemyMarkerPrefab)).GetComponent<EnemyMarker>();
+			var enemyMarker = Instantiate(UILogic.instance.notificationPanel.enemyMarkerPrefab).GetComponent<EnemyMarker>();
 			UILogic.instance.notificationPanel.AddEnemyMarker(enemyMarker);
 			// The marker index is the count before the increment, so markers are 0-based.
 			enemyMarker.SetTarget(darkkBarracksSpawned, darkBarracks.parentTile, 1);
@@ -387,8 +387,8 @@ namespace Game {
 		/// Protectors plus barracks minus dark barracks; the result can be negative.
 		/// </summary>
 		public float GetWinFactor() {
-			float protectionLevel = (float)constructed.protectors + (float)constructed.barracks;
-			float darkForce = (float)constructed.darkBarracks;
+			float protectionLevel = constructed.protectors + constructed.barracks;
+			float darkForce = constructed.darkBarracks;
 			return protectionLevel-darkForce;
 		}
 	}

@@ -60,7 +60,7 @@ namespace Game {
 				blastList.Remove(blastList[0]);
 				ps.gameObject.SetActive(true);
 			} else {
-				ps = ((GameObject)Instantiate(blast)).GetComponent<ParticleController>();
+				ps = Instantiate(blast).GetComponent<ParticleController>();
 				ps.name = "Blast";
 				ps.transform.SetParent(transform);
 			}
@@ -75,7 +75,7 @@ namespace Game {
 				treeBirthList.Remove(treeBirthList[0]);
 				ps.gameObject.SetActive(true);
 			} else {
-				ps = ((GameObject)Instantiate(treeBirth)).GetComponent<ParticleController>();
+				ps = Instantiate(treeBirth).GetComponent<ParticleController>();
 				ps.name = "TreeBirth";
 				ps.transform.SetParent(transform);
 			}
@@ -93,7 +93,7 @@ namespace Game {
 				treeDeathList.Remove(treeDeathList[0]);
 				ps.gameObject.SetActive(true);
 			} else {
-				ps = ((GameObject)Instantiate(treeDeath)).GetComponent<ParticleController>();
+				ps = Instantiate(treeDeath).GetComponent<ParticleController>();
 				ps.name = "TreeDeath";
 				ps.transform.SetParent(transform);
 			}
@@ -110,7 +110,7 @@ namespace Game {
 				darkTreeBirthList.Remove(darkTreeBirthList[0]);
 				ps.gameObject.SetActive(true);
 			} else {
-				ps = ((GameObject)Instantiate(darkTreeBirth)).GetComponent<ParticleController>();
+				ps = Instantiate(darkTreeBirth).GetComponent<ParticleController>();
 				ps.name = "DarkTreeBirth";
 				ps.transform.SetParent(transform);
 			}
@@ -126,7 +126,7 @@ namespace Game {
 				darkTreeDeathList.Remove(darkTreeDeathList[0]);
 				ps.gameObject.SetActive(true);
 			} else {
-				ps = ((GameObject)Instantiate(darkTreeDeath)).GetComponent<ParticleController>();
+				ps = Instantiate(darkTreeDeath).GetComponent<ParticleController>();
 				ps.name = "DarkTreeDeath";
 				ps.transform.SetParent(transform);
 			}
@@ -142,7 +142,7 @@ namespace Game {
 				dustList.Remove(dustList[0]);
 				ps.gameObject.SetActive(true);
 			} else {
-				ps = ((GameObject)Instantiate(dust)).GetComponent<ParticleController>();
+				ps = Instantiate(dust).GetComponent<ParticleController>();
 				ps.name = "Dust";
 				ps.transform.SetParent(transform);
 			}
@@ -188,7 +188,7 @@ namespace Game {
 		/// Not pooled; DarkTrail destroys itself.
 		/// </summary>
 		public GameObject GetDarkTrail(Transform trans) {
-			GameObject tmpParticle = (GameObject)Instantiate(smoke);
+			GameObject tmpParticle = Instantiate(smoke);
 			tmpParticle.transform.SetParent(transform);
 			tmpParticle.transform.position = new Vector3(trans.position.x, trans.position.y, trans.position.z);
 			return tmpParticle;
@@ -198,7 +198,7 @@ namespace Game {
 		/// Not pooled; the sorting order is set on the root renderer only.
 		/// </summary>
 		public GameObject GetWinLight(Transform trans, int order) {
-			GameObject tmpParticle = (GameObject)Instantiate(winLight);
+			GameObject tmpParticle = Instantiate(winLight);
 			tmpParticle.transform.SetParent(transform);
 			tmpParticle.transform.position = new Vector3(trans.position.x, trans.position.y, trans.position.z);
 			tmpParticle.GetComponent<ParticleSystemRenderer>().sortingOrder = order;
