@@ -23,15 +23,15 @@ namespace Game
             {
                 var settingsData = SaveData.GetSettingsData();
                 var name = "StartGame";
-                var paramenters = new Dictionary<string, object>();
-                paramenters.Add("GameMode", gameMode.ToString());
-                paramenters.Add("FirstGame", firstGame);
-                paramenters.Add("GamesStarted", settingsData.gamesStarted);
-                paramenters.Add("GamesWon", settingsData.gamesWon);
-                paramenters.Add("GamesLost", settingsData.gamesLost);
+                var parameters = new Dictionary<string, object>();
+                parameters.Add("GameMode", gameMode.ToString());
+                parameters.Add("FirstGame", firstGame);
+                parameters.Add("GamesStarted", settingsData.gamesStarted);
+                parameters.Add("GamesWon", settingsData.gamesWon);
+                parameters.Add("GamesLost", settingsData.gamesLost);
                 // The dictionary keys become the event parameter names; renaming one splits the
                 // data for that field across two names.
-                Analytics.CustomEvent(name, paramenters);
+                Analytics.CustomEvent(name, parameters);
             }
             catch (Exception ex)
             {
@@ -49,18 +49,18 @@ namespace Game
             {
                 var settingsData = SaveData.GetSettingsData();
                 var name = "LostGame";
-                var paramenters = new Dictionary<string, object>();
+                var parameters = new Dictionary<string, object>();
                 // If LevelLogic.instance is null this throws, and the catch below turns it into a
                 // log line with no event sent.
-                paramenters.Add("GameMode", LevelLogic.instance.gameMode.ToString());
-                paramenters.Add("MaxSeeders", LevelLogic.instance.maxSeeders);
-                paramenters.Add("DarkBarracksSpawned", LevelLogic.instance.darkkBarracksSpawned);
-                paramenters.Add("Time", LevelLogic.instance.gameTime);
-                paramenters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
-                paramenters.Add("GamesStarted", settingsData.gamesStarted);
-                paramenters.Add("GamesWon", settingsData.gamesWon);
-                paramenters.Add("GamesLost", settingsData.gamesLost);
-                Analytics.CustomEvent(name, paramenters);
+                parameters.Add("GameMode", LevelLogic.instance.gameMode.ToString());
+                parameters.Add("MaxSeeders", LevelLogic.instance.maxSeeders);
+                parameters.Add("DarkBarracksSpawned", LevelLogic.instance.darkkBarracksSpawned);
+                parameters.Add("Time", LevelLogic.instance.gameTime);
+                parameters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
+                parameters.Add("GamesStarted", settingsData.gamesStarted);
+                parameters.Add("GamesWon", settingsData.gamesWon);
+                parameters.Add("GamesLost", settingsData.gamesLost);
+                Analytics.CustomEvent(name, parameters);
             }
             catch (Exception ex)
             {
@@ -78,20 +78,20 @@ namespace Game
             {
                 var settingsData = SaveData.GetSettingsData();
                 var name = "WinGame";
-                var paramenters = new Dictionary<string, object>();
-                paramenters.Add("GameMode", LevelLogic.instance.gameMode.ToString());
-                paramenters.Add("FirstWin", firstWin);
-                paramenters.Add("AltarsProtected", LevelLogic.instance.constructed.altars);
-                paramenters.Add("Time", LevelLogic.instance.gameTime);
+                var parameters = new Dictionary<string, object>();
+                parameters.Add("GameMode", LevelLogic.instance.gameMode.ToString());
+                parameters.Add("FirstWin", firstWin);
+                parameters.Add("AltarsProtected", LevelLogic.instance.constructed.altars);
+                parameters.Add("Time", LevelLogic.instance.gameTime);
                 // Reported as "TreesLost" although the source field counts lost structures; keep
                 // the key if existing reports depend on it.
-                paramenters.Add("TreesLost", LevelLogic.instance.endStats.structuresLosts);
-                paramenters.Add("Score", score);
-                paramenters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
-                paramenters.Add("GamesStarted", settingsData.gamesStarted);
-                paramenters.Add("GamesWon", settingsData.gamesWon);
-                paramenters.Add("GamesLost", settingsData.gamesLost);
-                Analytics.CustomEvent(name, paramenters);
+                parameters.Add("TreesLost", LevelLogic.instance.endStats.structuresLosts);
+                parameters.Add("Score", score);
+                parameters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
+                parameters.Add("GamesStarted", settingsData.gamesStarted);
+                parameters.Add("GamesWon", settingsData.gamesWon);
+                parameters.Add("GamesLost", settingsData.gamesLost);
+                Analytics.CustomEvent(name, parameters);
             }
             catch (Exception ex)
             {
@@ -109,17 +109,17 @@ namespace Game
             {
                 var settingsData = SaveData.GetSettingsData();
                 var name = "BuildSeeder";
-                var paramenters = new Dictionary<string, object>();
-                paramenters.Add("GameMode", LevelLogic.instance.gameMode.ToString());
-                paramenters.Add("MaxSeeders", LevelLogic.instance.maxSeeders);
-                paramenters.Add("DarkBarracksSpawned", LevelLogic.instance.darkkBarracksSpawned);
-                paramenters.Add("Time", LevelLogic.instance.gameTime);
-                paramenters.Add("AltarsProtected", LevelLogic.instance.constructed.altars);
-                paramenters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
-                paramenters.Add("GamesStarted", settingsData.gamesStarted);
-                paramenters.Add("GamesWon", settingsData.gamesWon);
-                paramenters.Add("GamesLost", settingsData.gamesLost);
-                Analytics.CustomEvent(name, paramenters);
+                var parameters = new Dictionary<string, object>();
+                parameters.Add("GameMode", LevelLogic.instance.gameMode.ToString());
+                parameters.Add("MaxSeeders", LevelLogic.instance.maxSeeders);
+                parameters.Add("DarkBarracksSpawned", LevelLogic.instance.darkkBarracksSpawned);
+                parameters.Add("Time", LevelLogic.instance.gameTime);
+                parameters.Add("AltarsProtected", LevelLogic.instance.constructed.altars);
+                parameters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
+                parameters.Add("GamesStarted", settingsData.gamesStarted);
+                parameters.Add("GamesWon", settingsData.gamesWon);
+                parameters.Add("GamesLost", settingsData.gamesLost);
+                Analytics.CustomEvent(name, parameters);
             }
             catch (Exception ex)
             {
@@ -133,17 +133,17 @@ namespace Game
             {
                 var settingsData = SaveData.GetSettingsData();
                 var name = "SpawnDarkBarracks";
-                var paramenters = new Dictionary<string, object>();
-                paramenters.Add("GameMode", LevelLogic.instance.gameMode.ToString());
-                paramenters.Add("MaxSeeders", LevelLogic.instance.maxSeeders);
-                paramenters.Add("DarkBarracksSpawned", LevelLogic.instance.darkkBarracksSpawned);
-                paramenters.Add("Time", LevelLogic.instance.gameTime);
-                paramenters.Add("AltarsProtected", LevelLogic.instance.constructed.altars);
-                paramenters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
-                paramenters.Add("GamesStarted", settingsData.gamesStarted);
-                paramenters.Add("GamesWon", settingsData.gamesWon);
-                paramenters.Add("GamesLost", settingsData.gamesLost);
-                Analytics.CustomEvent(name, paramenters);
+                var parameters = new Dictionary<string, object>();
+                parameters.Add("GameMode", LevelLogic.instance.gameMode.ToString());
+                parameters.Add("MaxSeeders", LevelLogic.instance.maxSeeders);
+                parameters.Add("DarkBarracksSpawned", LevelLogic.instance.darkkBarracksSpawned);
+                parameters.Add("Time", LevelLogic.instance.gameTime);
+                parameters.Add("AltarsProtected", LevelLogic.instance.constructed.altars);
+                parameters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
+                parameters.Add("GamesStarted", settingsData.gamesStarted);
+                parameters.Add("GamesWon", settingsData.gamesWon);
+                parameters.Add("GamesLost", settingsData.gamesLost);
+                Analytics.CustomEvent(name, parameters);
             }
             catch (Exception ex)
             {
@@ -161,20 +161,20 @@ namespace Game
             {
                 var settingsData = SaveData.GetSettingsData();
                 var name = "RestartGame";
-                var paramenters = new Dictionary<string, object>();
+                var parameters = new Dictionary<string, object>();
                 // NewGameMode/OldGameMode replace the single GameMode key used by the other
                 // events.
-                paramenters.Add("NewGameMode", LevelLogic.instance.gameMode.ToString());
-                paramenters.Add("OldGameMode", oldGameMode.ToString());
-                paramenters.Add("MaxSeeders", LevelLogic.instance.maxSeeders);
-                paramenters.Add("DarkBarracksSpawned", LevelLogic.instance.darkkBarracksSpawned);
-                paramenters.Add("Time", LevelLogic.instance.gameTime);
-                paramenters.Add("AltarsProtected", LevelLogic.instance.constructed.altars);
-                paramenters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
-                paramenters.Add("GamesStarted", settingsData.gamesStarted);
-                paramenters.Add("GamesWon", settingsData.gamesWon);
-                paramenters.Add("GamesLost", settingsData.gamesLost);
-                Analytics.CustomEvent(name, paramenters);
+                parameters.Add("NewGameMode", LevelLogic.instance.gameMode.ToString());
+                parameters.Add("OldGameMode", oldGameMode.ToString());
+                parameters.Add("MaxSeeders", LevelLogic.instance.maxSeeders);
+                parameters.Add("DarkBarracksSpawned", LevelLogic.instance.darkkBarracksSpawned);
+                parameters.Add("Time", LevelLogic.instance.gameTime);
+                parameters.Add("AltarsProtected", LevelLogic.instance.constructed.altars);
+                parameters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
+                parameters.Add("GamesStarted", settingsData.gamesStarted);
+                parameters.Add("GamesWon", settingsData.gamesWon);
+                parameters.Add("GamesLost", settingsData.gamesLost);
+                Analytics.CustomEvent(name, parameters);
             }
             catch (Exception ex)
             {
@@ -192,17 +192,17 @@ namespace Game
             {
                 var settingsData = SaveData.GetSettingsData();
                 var name = "ExitGame";
-                var paramenters = new Dictionary<string, object>();
-                paramenters.Add("GameMode", LevelLogic.instance.gameMode.ToString());
-                paramenters.Add("MaxSeeders", LevelLogic.instance.maxSeeders);
-                paramenters.Add("DarkBarracksSpawned", LevelLogic.instance.darkkBarracksSpawned);
-                paramenters.Add("Time", LevelLogic.instance.gameTime);
-                paramenters.Add("AltarsProtected", LevelLogic.instance.constructed.altars);
-                paramenters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
-                paramenters.Add("GamesStarted", settingsData.gamesStarted);
-                paramenters.Add("GamesWon", settingsData.gamesWon);
-                paramenters.Add("GamesLost", settingsData.gamesLost);
-                Analytics.CustomEvent(name, paramenters);
+                var parameters = new Dictionary<string, object>();
+                parameters.Add("GameMode", LevelLogic.instance.gameMode.ToString());
+                parameters.Add("MaxSeeders", LevelLogic.instance.maxSeeders);
+                parameters.Add("DarkBarracksSpawned", LevelLogic.instance.darkkBarracksSpawned);
+                parameters.Add("Time", LevelLogic.instance.gameTime);
+                parameters.Add("AltarsProtected", LevelLogic.instance.constructed.altars);
+                parameters.Add("WinFactor", LevelLogic.instance.GetWinFactor());
+                parameters.Add("GamesStarted", settingsData.gamesStarted);
+                parameters.Add("GamesWon", settingsData.gamesWon);
+                parameters.Add("GamesLost", settingsData.gamesLost);
+                Analytics.CustomEvent(name, parameters);
             }
             catch (Exception ex)
             {

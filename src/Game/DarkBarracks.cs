@@ -156,23 +156,23 @@ namespace Game
         /// </summary>
         private bool NearOtherDarkBarracks (Tile tile)
         {
-            if (this.HasDarkBarraks (TileLogic.instance.GetTile (tile.posX - 1, tile.posY))) {
+            if (this.HasDarkBarracks (TileLogic.instance.GetTile (tile.posX - 1, tile.posY))) {
                 return true;
             }
-            if (this.HasDarkBarraks (TileLogic.instance.GetTile (tile.posX + 1, tile.posY))) {
+            if (this.HasDarkBarracks (TileLogic.instance.GetTile (tile.posX + 1, tile.posY))) {
                 return true;
             }
-            if (this.HasDarkBarraks (TileLogic.instance.GetTile (tile.posX, tile.posY - 1))) {
+            if (this.HasDarkBarracks (TileLogic.instance.GetTile (tile.posX, tile.posY - 1))) {
                 return true;
             }
-            if (this.HasDarkBarraks (TileLogic.instance.GetTile (tile.posX, tile.posY + 1))) {
+            if (this.HasDarkBarracks (TileLogic.instance.GetTile (tile.posX, tile.posY + 1))) {
                 return true;
             }
             return false;
         }
 
 
-        private bool HasDarkBarraks (Tile tile)
+        private bool HasDarkBarracks (Tile tile)
         {
             return tile != null && tile.type == TileType.DARK_BARRACKS;
         }

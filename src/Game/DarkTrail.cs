@@ -33,8 +33,6 @@ namespace Game {
 				transform.position = pos;
 
 				pr.sortingOrder = 10000;
-				
-				transform.position = pos;
 			} else {
 				// Stopping lets existing particles fade out; destruction waits until none are
 				// alive.

@@ -59,42 +59,42 @@ namespace Game
                 Vector2 absDiff = new Vector2(Mathf.Abs(differenceVector.x), Mathf.Abs(differenceVector.y));
                 // World to panel units: half the panel height covers orthographicSize world units.
                 // For example, a panel height of 600 with size 5 gives 60 units per world unit.
-                float dif = (this.notificationPanelRect.height / 2f) / this.cam.orthographicSize;
+                float scale = (this.notificationPanelRect.height / 2f) / this.cam.orthographicSize;
 
-                Vector2 absDiffScreen = new Vector2(absDiff.x * dif, absDiff.y * dif);
+                Vector2 absDiffScreen = new Vector2(absDiff.x * scale, absDiff.y * scale);
 
                 float angle = Mathf.Atan2(differenceVector.y, differenceVector.x);
 
                 // The signs of cos and sin give each component the sign of the offset.
                 Vector2 dir = new Vector2(absDiffScreen.x * Mathf.Sign(Mathf.Cos(angle)), absDiffScreen.y * Mathf.Sign(Mathf.Sin(angle)));
 
-                bool active = true;
+                bool inRect = true;
 
                 if (dir.x > (this.notificationPanelRect.width / 2f) - (this.rtrans.rect.width / 2f))
                 {
                     dir.x = (this.notificationPanelRect.width / 2f) - (this.rtrans.rect.width / 2f);
-                    active = false;
+                    inRect = false;
                 }
                 if (dir.x < (-this.notificationPanelRect.width / 2f) + (this.rtrans.rect.width / 2f))
                 {
                     dir.x = (-this.notificationPanelRect.width / 2f) + (this.rtrans.rect.width / 2f);
-                    active = false;
+                    inRect = false;
                 }
 
                 if (dir.y > (this.notificationPanelRect.height / 2f) - (this.rtrans.rect.height / 2f))
                 {
                     dir.y = (this.notificationPanelRect.height / 2f) - (this.rtrans.rect.height / 2f);
-                    active = false;
+                    inRect = false;
                 }
                 if (dir.y < (-this.notificationPanelRect.height / 2f) + (this.rtrans.rect.height / 2f))
                 {
                     dir.y = (-this.notificationPanelRect.height / 2f) + (this.rtrans.rect.height / 2f);
-                    active = false;
+                    inRect = false;
                 }
 
                 this.rtrans.anchoredPosition = dir;
 
-                if(active || count == 0)
+                if(inRect || count == 0)
                 {
                     effect.Stop();
 

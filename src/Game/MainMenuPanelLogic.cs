@@ -370,7 +370,7 @@ namespace Game{
 			if (selectedGameMode != GameMode.HARD || SaveData.GetSettingsData().normalCompleted){
 				// The previous mode is stored before it is overwritten, so the restart analytics
 				// event reports the game that is being abandoned.
-				GameMode previus = LevelLogic.instance.gameMode;
+				GameMode previousMode = LevelLogic.instance.gameMode;
 				LevelLogic.instance.gameMode = selectedGameMode;
 				// Only a fresh, unloaded first game reuses the current level with an intro zoom.
 				// In every other case the save is cleared and the abandoned game is counted as
@@ -385,7 +385,7 @@ namespace Game{
 					SaveData.SettingsData settingsData = SaveData.GetSettingsData();
 					settingsData.gamesLost++;
 					SaveData.SaveSettingsData(settingsData);
-					AnalyticsManager.RestartGame(previus);
+					AnalyticsManager.RestartGame(previousMode);
 					LevelLogic.instance.Init(false);
 				}
 
@@ -533,7 +533,7 @@ namespace Game{
 			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			
-			Base.BaseSingleton<SocialManager>.instance.ShowAchivements();
+			Base.BaseSingleton<SocialManager>.instance.ShowAchievements();
 		}
 
 		/// <summary>

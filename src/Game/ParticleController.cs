@@ -16,8 +16,8 @@ namespace Game {
 			}
 		}
 		public void SetOrderInLayer(int order) {
-			foreach(ParticleSystemRenderer ps in GetComponentsInChildren<ParticleSystemRenderer>()) {
-				ps.sortingOrder = order;
+			foreach(ParticleSystemRenderer r in GetComponentsInChildren<ParticleSystemRenderer>()) {
+				r.sortingOrder = order;
 			}
 		}
 

@@ -190,7 +190,7 @@ namespace Game {
 		public GameObject GetDarkTrail(Transform trans) {
 			GameObject tmpParticle = Instantiate(smoke);
 			tmpParticle.transform.SetParent(transform);
-			tmpParticle.transform.position = new Vector3(trans.position.x, trans.position.y, trans.position.z);
+			tmpParticle.transform.position = trans.position;
 			return tmpParticle;
 		}
 
@@ -200,7 +200,7 @@ namespace Game {
 		public GameObject GetWinLight(Transform trans, int order) {
 			GameObject tmpParticle = Instantiate(winLight);
 			tmpParticle.transform.SetParent(transform);
-			tmpParticle.transform.position = new Vector3(trans.position.x, trans.position.y, trans.position.z);
+			tmpParticle.transform.position = trans.position;
 			tmpParticle.GetComponent<ParticleSystemRenderer>().sortingOrder = order;
 			return tmpParticle;
 		}

@@ -123,7 +123,7 @@ namespace Game
             }
         }
 
-        public void ShowAchivements()
+        public void ShowAchievements()
         {
             // The authenticated check is repeated inside because the callback also runs after a
             // failed login.

@@ -452,7 +452,7 @@ namespace Game
 	                    // Each available seeder tile uses the next arrow in order. There have to
 	                    // be at least as many objectiveArrows as there are SEEDER_AVAILABLE tiles,
 	                    // otherwise indexing goes past the end of the list.
-	                    int objArrow = 0;
+	                    int arrowIndex = 0;
 
 	                    if(TileLogic.instance.tiles != null)
 	                    {
@@ -464,14 +464,14 @@ namespace Game
 	                                {
 	                                    if (TileLogic.instance.tiles[i][j].type == TileType.SEEDER_AVAILABLE)
 	                                    {
-	                                        objectiveArrows[objArrow].transform.position = Camera.main.WorldToScreenPoint(TileLogic.instance.tiles[i][j].transform.position);
+	                                        objectiveArrows[arrowIndex].transform.position = Camera.main.WorldToScreenPoint(TileLogic.instance.tiles[i][j].transform.position);
 	                                        
-	                                        if(!objectiveArrows[objArrow].activeSelf)
+	                                        if(!objectiveArrows[arrowIndex].activeSelf)
 	                                        {
-	                                            Base.BaseExtensions.TransitionIn(objectiveArrows[objArrow]);
+	                                            Base.BaseExtensions.TransitionIn(objectiveArrows[arrowIndex]);
 	                                        }
 	                                        
-	                                        objArrow ++;
+	                                        arrowIndex ++;
 	                                    }
 	                                }
 	                            }

@@ -47,7 +47,6 @@ namespace Game
 
 		[HideInInspector]
 		public LevelCameraLogic cameraLogic;
-        private static Dictionary<string, int> ls;
 
         public static UILogic instance = null;
         
