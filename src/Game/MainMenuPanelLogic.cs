@@ -71,7 +71,7 @@ namespace Game{
 		/// Confirms new game.
 		/// </summary>
 		public void ConfirmNewGame(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 
 			// A running or loaded game asks for confirmation first, because picking a mode from
@@ -88,7 +88,7 @@ namespace Game{
 		/// Exit this instance.
 		/// </summary>
 		public void Exit(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 
 			if (LevelLogic.instance.gameStarted){
@@ -105,7 +105,7 @@ namespace Game{
 		/// </summary>
 		/// <param name="c">C.</param>
 		public void Confirm(bool c){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			
 			// Only a true answer moves on to mode selection; the confirm panel closes for either
@@ -130,7 +130,7 @@ namespace Game{
 			controlsPanel.SetActive(false);
 			gameModePanel.TransitionOut();
 			if (sound){
-				Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+				InputManager.instance.uiClicked = true;
 				UILogic.instance.PlaySound("click");
 			}
 
@@ -188,7 +188,7 @@ namespace Game{
 		/// Mutes the sounds.
 		/// </summary>
 		public void MuteSounds(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			controlsPanel.TransitionOut();
 			languagePanel.TransitionOut();
 			SaveData.SettingsData settingsData = SaveData.GetSettingsData();
@@ -196,7 +196,7 @@ namespace Game{
 			// when muting, no click plays.
 			if (settingsData.muteSounds){
 				muteButtonText.text = TextLogic.instance.Settings_Sound_On.GetText().ToUpper();
-				Base.BaseSingleton<SoundManager>.instance.MuteMaster(false, true);
+				SoundManager.instance.MuteMaster(false, true);
 				settingsData.muteSounds = false;
 				SaveData.SaveSettingsData(settingsData);
 				UILogic.instance.PlaySound("click");
@@ -204,7 +204,7 @@ namespace Game{
 			else{
 				settingsData.muteSounds = true;
 				SaveData.SaveSettingsData(settingsData);
-				Base.BaseSingleton<SoundManager>.instance.MuteMaster(true, false);
+				SoundManager.instance.MuteMaster(true, false);
 				muteButtonText.text = TextLogic.instance.Settings_Sound_Off.GetText().ToUpper();
 			}
 		}
@@ -213,7 +213,7 @@ namespace Game{
 		/// Shows the controls.
 		/// </summary>
 		public void ShowControls(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			languagePanel.TransitionOut();
 			if (controlsPanel.activeSelf){
@@ -228,7 +228,7 @@ namespace Game{
 		/// Shows the settings menu.
 		/// </summary>
 		public void ShowSettingsMenu(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			firstMenuPanel.TransitionOut();
 			languagePanel.TransitionOut();
@@ -243,7 +243,7 @@ namespace Game{
 		/// </summary>
 		public void ShowFirstMenu(bool sound){
 			if (sound){
-				Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+				InputManager.instance.uiClicked = true;
 				UILogic.instance.PlaySound("click");
 			}
 			firstMenuPanel.TransitionIn();
@@ -284,7 +284,7 @@ namespace Game{
 		/// Selects the game mode easy.
 		/// </summary>
 		public void SelectGameModeEasy(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			selectedGameMode = GameMode.EASY;
 			gameModeEasyButtonImage.sprite = selectedModeImage;
@@ -311,7 +311,7 @@ namespace Game{
 		/// Selects the game mode normal.
 		/// </summary>
 		public void SelectGameModeNormal(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			selectedGameMode = GameMode.NORMAL;
 			gameModeEasyButtonImage.sprite = unselectedModeImage;
@@ -332,7 +332,7 @@ namespace Game{
 		/// Selects the game mode hard.
 		/// </summary>
 		public void SelectGameModeHard(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			selectedGameMode = GameMode.HARD;
 			gameModeEasyButtonImage.sprite = unselectedModeImage;
@@ -363,7 +363,7 @@ namespace Game{
 		/// Selects the game mode and play.
 		/// </summary>
 		public void SelectGameModeAndPlay(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			// This checks the hard lock again, because the select button could still be pressed
 			// while it was fading out.
@@ -411,10 +411,10 @@ namespace Game{
 				TextLogic.instance.ChangeLanguage(settingsData.language);
 				if (!settingsData.muteSounds){
 					muteButtonText.text = TextLogic.instance.Settings_Sound_On.GetText().ToUpper();
-					Base.BaseSingleton<SoundManager>.instance.MuteMaster(false, false);
+					SoundManager.instance.MuteMaster(false, false);
 				}
 				else{
-					Base.BaseSingleton<SoundManager>.instance.MuteMaster(true, false);
+					SoundManager.instance.MuteMaster(true, false);
 					muteButtonText.text = TextLogic.instance.Settings_Sound_Off.GetText().ToUpper();
 				}
 
@@ -504,7 +504,7 @@ namespace Game{
 		/// Continues the button.
 		/// </summary>
 		public void ContinueButton(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 
 			LevelLogic.instance.Pause(false, false);
@@ -520,20 +520,20 @@ namespace Game{
 		/// Shows the leader board.
 		/// </summary>
 		public void ShowLeaderBoard(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			
-			Base.BaseSingleton<SocialManager>.instance.ShowLeaderBoards();
+			SocialManager.instance.ShowLeaderBoards();
 		}
 
 		/// <summary>
 		/// Shows the achievements.
 		/// </summary>
 		public void ShowAchievements(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			
-			Base.BaseSingleton<SocialManager>.instance.ShowAchievements();
+			SocialManager.instance.ShowAchievements();
 		}
 
 		/// <summary>

@@ -56,13 +56,13 @@ namespace Game{
 		/// Soundbuttons this instance.
 		/// </summary>
 		public void SoundButton(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			SaveData.SettingsData settingsData = SaveData.GetSettingsData();
 			// Unmuting happens before the click sound so it can be heard; this mirrors the main
 			// menu toggle, without upper-casing the text.
 			if (settingsData.muteSounds){
 				soundButtonText.text = TextLogic.instance.Settings_Sound_On.GetText();
-				Base.BaseSingleton<SoundManager>.instance.MuteMaster(false, true);
+				SoundManager.instance.MuteMaster(false, true);
 				settingsData.muteSounds = false;
 				SaveData.SaveSettingsData(settingsData);
 				UILogic.instance.PlaySound("click");
@@ -70,7 +70,7 @@ namespace Game{
 			else{
 				settingsData.muteSounds = true;
 				SaveData.SaveSettingsData(settingsData);
-				Base.BaseSingleton<SoundManager>.instance.MuteMaster(true, false);
+				SoundManager.instance.MuteMaster(true, false);
 				soundButtonText.text = TextLogic.instance.Settings_Sound_Off.GetText();
 			}
 		}
@@ -79,7 +79,7 @@ namespace Game{
 		/// Saves the quit button.
 		/// </summary>
 		public void SaveQuitButton(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 
 			TransitionOut();
@@ -92,7 +92,7 @@ namespace Game{
 		/// Continues the button.
 		/// </summary>
 		public void ContinueButton(){
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 
 			LevelLogic.instance.Pause(false, false);

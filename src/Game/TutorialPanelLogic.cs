@@ -494,7 +494,7 @@ namespace Game
 
         public void IntroContinueButton()
         {
-            Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+            InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 
 			// Without the full tutorial, continuing from the intro skips straight to the unlock
@@ -513,7 +513,7 @@ namespace Game
         
         public void ContinueButton()
 		{
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 			
 			step ++;
@@ -526,7 +526,7 @@ namespace Game
 		/// </summary>
 		public void HideTutorial()
 		{
-			Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+			InputManager.instance.uiClicked = true;
 			UILogic.instance.PlaySound("click");
 
             bool wasIntro = step == 0;

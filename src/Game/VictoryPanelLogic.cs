@@ -312,45 +312,45 @@ namespace Game
             // Achievements and leaderboards are sent inside the authentication callback. This
             // closure captures bonusTime and totalScore, but reads gameMode and altars from
             // LevelLogic when it runs.
-            Base.BaseSingleton<SocialManager>.instance.Authenticate(() =>
+            SocialManager.instance.Authenticate(() =>
             {
                 switch (LevelLogic.instance.gameMode)
                 {
                     case GameMode.EASY:
-                        Base.BaseSingleton<SocialManager>.instance.CompleteAchievement(SocialManager.AchievementsName.Easy_Complete);
+                        SocialManager.instance.CompleteAchievement(SocialManager.AchievementsName.Easy_Complete);
                         if (LevelLogic.instance.constructed.altars == 4)
                         {
-                            Base.BaseSingleton<SocialManager>.instance.CompleteAchievement(SocialManager.AchievementsName.Easy_Altars);
+                            SocialManager.instance.CompleteAchievement(SocialManager.AchievementsName.Easy_Altars);
                         }
                         if (bonusTime > 0)
                         {
-                            Base.BaseSingleton<SocialManager>.instance.CompleteAchievement(SocialManager.AchievementsName.Easy_Time);
+                            SocialManager.instance.CompleteAchievement(SocialManager.AchievementsName.Easy_Time);
                         }
-                        Base.BaseSingleton<SocialManager>.instance.AddToLeaderBoard(SocialManager.LeaderBoardsName.Easy, totalScore);
+                        SocialManager.instance.AddToLeaderBoard(SocialManager.LeaderBoardsName.Easy, totalScore);
                         break;
                     case GameMode.NORMAL:
-                        Base.BaseSingleton<SocialManager>.instance.CompleteAchievement(SocialManager.AchievementsName.Normal_Complete);
+                        SocialManager.instance.CompleteAchievement(SocialManager.AchievementsName.Normal_Complete);
                         if (LevelLogic.instance.constructed.altars == 4)
                         {
-                            Base.BaseSingleton<SocialManager>.instance.CompleteAchievement(SocialManager.AchievementsName.Normal_Altars);
+                            SocialManager.instance.CompleteAchievement(SocialManager.AchievementsName.Normal_Altars);
                         }
                         if (bonusTime > 0)
                         {
-                            Base.BaseSingleton<SocialManager>.instance.CompleteAchievement(SocialManager.AchievementsName.Normal_Time);
+                            SocialManager.instance.CompleteAchievement(SocialManager.AchievementsName.Normal_Time);
                         }
-                        Base.BaseSingleton<SocialManager>.instance.AddToLeaderBoard(SocialManager.LeaderBoardsName.Normal, totalScore);
+                        SocialManager.instance.AddToLeaderBoard(SocialManager.LeaderBoardsName.Normal, totalScore);
                         break;
                     case GameMode.HARD:
-                        Base.BaseSingleton<SocialManager>.instance.CompleteAchievement(SocialManager.AchievementsName.Hard_Complete);
+                        SocialManager.instance.CompleteAchievement(SocialManager.AchievementsName.Hard_Complete);
                         if (LevelLogic.instance.constructed.altars == 4)
                         {
-                            Base.BaseSingleton<SocialManager>.instance.CompleteAchievement(SocialManager.AchievementsName.Hard_Altars);
+                            SocialManager.instance.CompleteAchievement(SocialManager.AchievementsName.Hard_Altars);
                         }
                         if (bonusTime > 0)
                         {
-                            Base.BaseSingleton<SocialManager>.instance.CompleteAchievement(SocialManager.AchievementsName.Hard_Time);
+                            SocialManager.instance.CompleteAchievement(SocialManager.AchievementsName.Hard_Time);
                         }
-                        Base.BaseSingleton<SocialManager>.instance.AddToLeaderBoard(SocialManager.LeaderBoardsName.Hard, totalScore);
+                        SocialManager.instance.AddToLeaderBoard(SocialManager.LeaderBoardsName.Hard, totalScore);
                         break;
                 }
             });
@@ -360,7 +360,7 @@ namespace Game
         {
             // Marks the click as handled by the UI so the input manager does not also treat it as
             // a click on the map.
-            Base.BaseSingleton<InputManager>.instance.uiClicked = true;
+            InputManager.instance.uiClicked = true;
             UILogic.instance.PlaySound("click");
 
             Show(false);
