@@ -177,25 +177,25 @@ namespace Game
 		/// </summary>
 		void HidePanels()
 		{
-			Base.BaseExtensions.TransitionOut(introPanel);
-			Base.BaseExtensions.TransitionOut(roots1Panel);
-			Base.BaseExtensions.TransitionOut(roots2Panel);
-			Base.BaseExtensions.TransitionOut(roots3Panel);
-			Base.BaseExtensions.TransitionOut(waterPanel);
-			Base.BaseExtensions.TransitionOut(nutrientsPanel);
-			Base.BaseExtensions.TransitionOut(objectivePanel);
-			Base.BaseExtensions.TransitionOut(collectPanel);
-			Base.BaseExtensions.TransitionOut(enemyPanel);
-			Base.BaseExtensions.TransitionOut(unlockPanel);
+			introPanel.TransitionOut();
+			roots1Panel.TransitionOut();
+			roots2Panel.TransitionOut();
+			roots3Panel.TransitionOut();
+			waterPanel.TransitionOut();
+			nutrientsPanel.TransitionOut();
+			objectivePanel.TransitionOut();
+			collectPanel.TransitionOut();
+			enemyPanel.TransitionOut();
+			unlockPanel.TransitionOut();
 			
-			Base.BaseExtensions.TransitionOut(tileArrow);
-			Base.BaseExtensions.TransitionOut(rootArrow);
-			Base.BaseExtensions.TransitionOut(nutrientsArrow);
-			Base.BaseExtensions.TransitionOut(waterArrow);
+			tileArrow.TransitionOut();
+			rootArrow.TransitionOut();
+			nutrientsArrow.TransitionOut();
+			waterArrow.TransitionOut();
 			
 			foreach(GameObject ob in objectiveArrows)
 			{
-				Base.BaseExtensions.TransitionOut(ob);
+				ob.TransitionOut();
 			}
 
             TileLogic.instance.InteractiveTiles(true);
@@ -214,7 +214,7 @@ namespace Game
 			// restarts once per appearance, not on every frame.
 			if(!tileArrow.activeSelf)
 			{
-				Base.BaseExtensions.TransitionIn(tileArrow);
+				tileArrow.TransitionIn();
 				tileArrow.GetComponentInChildren<Animator>().SetTrigger("Reset");
 			}
 		}
@@ -222,7 +222,7 @@ namespace Game
 		{			
 			if(!ob.activeSelf)
 			{
-				Base.BaseExtensions.TransitionIn(ob);
+				ob.TransitionIn();
 				ob.GetComponentInChildren<Animator>().SetTrigger("Reset");
 			}
 		}
@@ -269,13 +269,13 @@ namespace Game
 						
 						if(!introPanel.activeSelf)
 						{
-	                        Base.BaseExtensions.TransitionIn(introPanel);
+	                        introPanel.TransitionIn();
 
 	                        if (SaveData.ShouldShowTutorial() && !SaveData.HasGameCompleted())
 	                        {
-	                            Base.BaseExtensions.TransitionIn(intro1Text.gameObject);
-	                            Base.BaseExtensions.TransitionIn(intro2Text.gameObject);
-	                            Base.BaseExtensions.TransitionIn(introButton);
+	                            intro1Text.gameObject.TransitionIn();
+	                            intro2Text.gameObject.TransitionIn();
+	                            introButton.TransitionIn();
 	                        }
 	                        else
 	                        {
@@ -296,12 +296,12 @@ namespace Game
 						
 						if(!roots1Panel.activeSelf)
 						{
-							Base.BaseExtensions.TransitionIn(roots1Panel);
+							roots1Panel.TransitionIn();
 							TileLogic.instance.InteractiveTiles(false);
 							TileLogic.instance.tutorialRoot.interactive = true;
 
-							Base.BaseExtensions.TransitionOut(roots2Panel);
-	                        Base.BaseExtensions.TransitionOut(roots3Panel);
+							roots2Panel.TransitionOut();
+	                        roots3Panel.TransitionOut();
 							UILogic.instance.buildMenu.Hide();
 					        SetArrowPosition(TileLogic.instance.tutorialRoot.transform.position);
 	                        roots1HideButton.SetActive(SaveData.HasGameCompleted());
@@ -314,13 +314,13 @@ namespace Game
 						
 						if(!roots2Panel.activeSelf)
 						{
-							Base.BaseExtensions.TransitionIn(roots2Panel);
+							roots2Panel.TransitionIn();
 							ActivateBuildArrow(rootArrow);
 							TileLogic.instance.InteractiveTiles(false);
 							
-							Base.BaseExtensions.TransitionOut(roots1Panel);
-							Base.BaseExtensions.TransitionOut(roots3Panel);
-							Base.BaseExtensions.TransitionOut(tileArrow);
+							roots1Panel.TransitionOut();
+							roots3Panel.TransitionOut();
+							tileArrow.TransitionOut();
 	                        roots2HideButton.SetActive(SaveData.HasGameCompleted());
 						}
 					}
@@ -331,13 +331,13 @@ namespace Game
 
 						if(!roots3Panel.activeSelf)
 						{
-							Base.BaseExtensions.TransitionIn(roots3Panel);
+							roots3Panel.TransitionIn();
 							ActivateBuildArrow(rootArrow);
 							TileLogic.instance.InteractiveTiles(false);
 							
-							Base.BaseExtensions.TransitionOut(roots1Panel);
-							Base.BaseExtensions.TransitionOut(roots2Panel);
-							Base.BaseExtensions.TransitionOut(tileArrow);
+							roots1Panel.TransitionOut();
+							roots2Panel.TransitionOut();
+							tileArrow.TransitionOut();
 	                        roots3HideButton.SetActive(SaveData.HasGameCompleted());
 						}
 					}
@@ -348,7 +348,7 @@ namespace Game
 						
 						if(!waterPanel.activeSelf)
 						{
-							Base.BaseExtensions.TransitionIn(waterPanel);
+							waterPanel.TransitionIn();
 							TileLogic.instance.InteractiveTiles(false);
 							TileLogic.instance.tutorialWater.interactive = true;
 	                        waterHideButton.SetActive(SaveData.HasGameCompleted());
@@ -360,12 +360,12 @@ namespace Game
 						{
 							SetArrowPosition(TileLogic.instance.tutorialWater.transform.position);
 							
-							Base.BaseExtensions.TransitionOut(waterArrow);
+							waterArrow.TransitionOut();
 						}
 						else
 						{
 							ActivateBuildArrow(waterArrow);
-							Base.BaseExtensions.TransitionOut(tileArrow);
+							tileArrow.TransitionOut();
 						}
 					}
 					else if(step == 3)
@@ -375,7 +375,7 @@ namespace Game
 	                    
 						if(!nutrientsPanel.activeSelf)
 						{
-							Base.BaseExtensions.TransitionIn(nutrientsPanel);
+							nutrientsPanel.TransitionIn();
 							TileLogic.instance.InteractiveTiles(false);
 							TileLogic.instance.tutorialRoot2.interactive = true;
 							TileLogic.instance.tutorialNutrients.interactive = true;
@@ -390,15 +390,15 @@ namespace Game
 							{
 								SetArrowPosition(TileLogic.instance.tutorialRoot2.transform.position);
 								
-								Base.BaseExtensions.TransitionOut(rootArrow);
+								rootArrow.TransitionOut();
 							}
 							else
 							{
 								ActivateBuildArrow(rootArrow);
-								Base.BaseExtensions.TransitionOut(tileArrow);
+								tileArrow.TransitionOut();
 							}
 							
-							Base.BaseExtensions.TransitionOut(nutrientsArrow);
+							nutrientsArrow.TransitionOut();
 						}
 						else
 						{
@@ -406,15 +406,15 @@ namespace Game
 							{
 								SetArrowPosition(TileLogic.instance.tutorialNutrients.transform.position);
 
-								Base.BaseExtensions.TransitionOut(nutrientsArrow);
+								nutrientsArrow.TransitionOut();
 							}
 							else
 							{
 								ActivateBuildArrow(nutrientsArrow);
-								Base.BaseExtensions.TransitionOut(tileArrow);
+								tileArrow.TransitionOut();
 							}
 							
-							Base.BaseExtensions.TransitionOut(rootArrow);
+							rootArrow.TransitionOut();
 						}
 					}
 					else if(step == 4)
@@ -429,7 +429,7 @@ namespace Game
 								UILogic.instance.cameraLogic.ZoomCamera(UILogic.instance.cameraLogic.zoomMax/2, UILogic.instance.config.interactiveSpeedZoom);
 							}
 							
-							Base.BaseExtensions.TransitionIn(collectPanel);
+							collectPanel.TransitionIn();
 	                        collectHideButton.SetActive(SaveData.HasGameCompleted());
 						}
 					}
@@ -437,7 +437,7 @@ namespace Game
 					{
 						if(!enemyPanel.activeSelf)
 						{
-							Base.BaseExtensions.TransitionIn(enemyPanel);
+							enemyPanel.TransitionIn();
 							UILogic.instance.buildMenu.Hide();
 						}
 					}
@@ -445,7 +445,7 @@ namespace Game
 					{
 						if(!objectivePanel.activeSelf)
 						{
-							Base.BaseExtensions.TransitionIn(objectivePanel);
+							objectivePanel.TransitionIn();
 							
 						}
 	                    
@@ -468,7 +468,7 @@ namespace Game
 	                                        
 	                                        if(!objectiveArrows[arrowIndex].activeSelf)
 	                                        {
-	                                            Base.BaseExtensions.TransitionIn(objectiveArrows[arrowIndex]);
+	                                            objectiveArrows[arrowIndex].TransitionIn();
 	                                        }
 	                                        
 	                                        arrowIndex ++;
@@ -480,7 +480,7 @@ namespace Game
 					}
 					else if(step == 7 && LevelLogic.instance.unlockedStructures.barracks && !unlockPanel.activeSelf)
 					{
-						Base.BaseExtensions.TransitionIn(unlockPanel);
+						unlockPanel.TransitionIn();
 					}
 				}
 				else
