@@ -326,8 +326,8 @@ namespace Base
 						{
 							first = false;
 
-							topRight = new Vector2(p.x, p.y);
-							bottomLeft = new Vector2(p.x, p.y);
+							topRight = p;
+							bottomLeft = p;
 						}
 						else
 						{

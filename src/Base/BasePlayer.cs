@@ -74,24 +74,24 @@ namespace Base {
 
 		protected virtual void Awake()
 		{
-			inputListener = base.GetComponent<BaseInputListener>();
+			inputListener = GetComponent<BaseInputListener>();
 
 			if(inputListener == null)
 			{
-				inputListener = base.gameObject.AddComponent<BaseInputListener>();
+				inputListener = gameObject.AddComponent<BaseInputListener>();
 			}
 
-			meshRenderer = base.GetComponent<MeshRenderer>();
+			meshRenderer = GetComponent<MeshRenderer>();
 			// Only x and y are stored, so z of the respawn point is always 0.
 			startPos = new Vector2(transform.position.x, transform.position.y);
 			if(meshRenderer != null)
 				meshRenderer.enabled = false;
 
 
-			rigidBody = base.gameObject.GetComponent<Rigidbody>();
+			rigidBody = gameObject.GetComponent<Rigidbody>();
 
-			capsuleCollider = base.gameObject.GetComponent<CapsuleCollider>();
-			boxCollider = base.gameObject.GetComponent<BoxCollider>();
+			capsuleCollider = gameObject.GetComponent<CapsuleCollider>();
+			boxCollider = gameObject.GetComponent<BoxCollider>();
 
 			EnableController(false);
 		}
@@ -373,7 +373,7 @@ namespace Base {
 				float boxColliderHalfSizeZ = boxCollider.bounds.size.z * 4/5;
 				
 				Gizmos.DrawWireCube(transform.position, 
-				                    new Vector3(boxCollider.bounds.size.x, boxCollider.bounds.size.y, boxCollider.bounds.size.z));
+				                    boxCollider.bounds.size);
 				
 				Gizmos.color = Color.green;
 				Gizmos.DrawWireCube(new Vector3(x, max_y + collideBoxOffset, z), 
@@ -412,7 +412,7 @@ namespace Base {
 				float playerBoxColliderHalfSizeZ = capsuleCollider.bounds.size.z * 4/5;
 				
 				Gizmos.DrawWireCube(transform.position, 
-				                    new Vector3(capsuleCollider.bounds.size.x, capsuleCollider.bounds.size.y, capsuleCollider.bounds.size.z));
+				                    capsuleCollider.bounds.size);
 				
 				Gizmos.color = Color.green;
 				Gizmos.DrawWireCube(new Vector3(x, max_y + collideBoxOffset, z), 

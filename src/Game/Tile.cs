@@ -194,7 +194,7 @@ namespace Game
 					if (this.firstConstructed && !immediate) {
 						SeederBlast sb = GameObject.Instantiate (UILogic.instance.prefabSeederBlast).GetComponent<SeederBlast> ();
 
-						sb.transform.position = new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z);
+						sb.transform.position = this.transform.position;
 
 						this.firstConstructed = false;
 					}
@@ -799,7 +799,7 @@ namespace Game
 								sb.kill = false;
 								sb.center = false;
 
-								sb.transform.position = new Vector3 (t.transform.position.x, t.transform.position.y, t.transform.position.z);
+								sb.transform.position = t.transform.position;
 								
 								yield return new WaitForSeconds (1);
 							}
@@ -811,7 +811,7 @@ namespace Game
 
 				sbe.kill = false;
 				sbe.center = false;
-				sbe.transform.position = new Vector3 (TileLogic.instance.centerTile.transform.position.x, TileLogic.instance.centerTile.transform.position.y, TileLogic.instance.centerTile.transform.position.z);
+				sbe.transform.position = TileLogic.instance.centerTile.transform.position;
 			}
 
 			yield return new WaitForSeconds (1);
